@@ -31,7 +31,9 @@ public class CollectibleManager : MonoBehaviour
     {
         cllcInScene = new List<GameObject>();
 
-        collectibles_NORMAL = collectibles_RARE = collectibles_LEGEND = new List<Collectible>() { };
+        collectibles_NORMAL = new List<Collectible>() { };
+        collectibles_RARE = new List<Collectible>() { };
+        collectibles_LEGEND = new List<Collectible>() { };
 
         collectibleSize = prefabs.Length;
         collectibles = new Collectible[collectibleSize];

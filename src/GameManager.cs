@@ -318,6 +318,7 @@ public class GameManager : MonoBehaviour
     public GameObject[] trnkApprEffects;
     public ObjectPool[] trunkEffectPools;
 
+    public Chaser chaser;
     public int chaserDist;
     int firstGroundIdx;
 
@@ -983,6 +984,7 @@ public class GameManager : MonoBehaviour
         Bud.instance.GameOverAni(true);
 
         Invoke("GameOver", 1.5f);
+        chaser.Reset(isChaseSuccess);
 
         if (!isChaseSuccess && selectBudSkin == 1 && level >= 0)
         {
@@ -1179,6 +1181,7 @@ public class GameManager : MonoBehaviour
         cleanHitCombo = 0;
         crntBestCombo = 0;
         tryCount++;
+        chaser.StartChase();
 
         UIManager.instance.comboGO.SetActive(false);
         AudioManager.instance.PlayRuntime();

@@ -71,8 +71,8 @@ public class GradientBase : MonoBehaviour {
 		case 2:
 		case 3:
 		case 4:
-			power = summer_Threshold;
-			thres = summer_Power;
+			power = summer_Power;
+			thres = summer_Threshold;
 			break;
 		default:
 			power = colorChangePower;

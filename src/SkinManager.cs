@@ -7,6 +7,8 @@ using UnityEngine.UI;
 /// </summary>
 public class SkinManager : MonoBehaviour {
 
+	public enum BudSkin { SKIN8_BLOOM = 8 }
+
 	GameManager gm;
 	public Toggle[] trunkSkinToggle;
 	public Sprite[] trunkSkinImage;

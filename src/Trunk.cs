@@ -56,7 +56,7 @@ public class Trunk : MonoBehaviour
     }
 
     public void GrowAnim(float time) {
-        DelayGrow();
+        Invoke("DelayGrow", time);
     }
 
     private void DelayGrow() {

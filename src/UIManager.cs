@@ -588,11 +588,13 @@ public class UIManager : MonoBehaviour {
 		{
 			cllcNewTxt.enabled = true;
 			gm.collCollect[id] = true;
+			ShowLvNotice(-1);
 		}
 		else
 		{
 			cllcNewTxt.enabled = false;
 			gm.gem += 1;
+			ShowLvNotice(-2);
 		}
 
 	}

@@ -1,0 +1,6 @@
+public enum CllcBranchFlySeq
+{
+    FLY_IN,
+    LANDING,
+    FLY_OUT
+}

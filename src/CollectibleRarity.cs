@@ -1,0 +1,7 @@
+public enum CollectibleRarity
+{
+    NORMAL,
+    RARE,
+    LEGEND,
+    NONE
+}

@@ -1,0 +1,6 @@
+public enum RateStatus
+{
+    RATED,
+    NO,
+    LATE
+}

@@ -1,0 +1,6 @@
+public enum ShareType
+{
+    FACEBOOK,
+    TWITTER,
+    INSTAGRAM
+}

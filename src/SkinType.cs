@@ -1,0 +1,6 @@
+public enum SkinType
+{
+    TRUNK,
+    BUD,
+    COLLECTIBLE
+}

@@ -1,0 +1,67 @@
+// Stand-in for the Unity engine (UnityEngine): Material, holding the shader properties set on it
+// (colours, vectors, floats by name); nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Material : Object
+    {
+        private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        private readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
+        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+
+        public Material()
+        {
+        }
+
+        // A copy holding the same properties (what Renderer.material makes).
+        public Material(Material source)
+        {
+            name = source.name;
+            colors = new Dictionary<string, Color>(source.colors);
+            vectors = new Dictionary<string, Vector4>(source.vectors);
+            floats = new Dictionary<string, float>(source.floats);
+        }
+
+        // The "_Color" property.
+        public Color color
+        {
+            get { return GetColor("_Color"); }
+            set { SetColor("_Color", value); }
+        }
+
+        public void SetColor(string name, Color value)
+        {
+            colors[name] = value;
+        }
+
+        // An unset colour reads as clear (0, 0, 0, 0).
+        public Color GetColor(string name)
+        {
+            Color c;
+            return colors.TryGetValue(name, out c) ? c : new Color(0f, 0f, 0f, 0f);
+        }
+
+        public void SetVector(string name, Vector4 value)
+        {
+            vectors[name] = value;
+        }
+
+        public Vector4 GetVector(string name)
+        {
+            Vector4 v;
+            return vectors.TryGetValue(name, out v) ? v : new Vector4(0f, 0f, 0f, 0f);
+        }
+
+        public void SetFloat(string name, float value)
+        {
+            floats[name] = value;
+        }
+
+        public float GetFloat(string name)
+        {
+            float f;
+            return floats.TryGetValue(name, out f) ? f : 0f;
+        }
+    }
+}

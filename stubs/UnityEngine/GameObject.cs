@@ -1,0 +1,277 @@
+// Stand-in for the Unity engine (UnityEngine): GameObject, a named holder of components with a
+// Transform, active state (OnEnable/OnDisable follow it), tag, layer and GameObject.Find.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        // The object whose component is being constructed, so Component's constructor can find it.
+        [ThreadStatic] internal static GameObject constructing;
+
+        internal readonly List<Component> components = new List<Component>();
+        internal bool activeSelfField = true;
+        // Set while Instantiate builds a clone: its components wake only when the clone is complete.
+        internal bool underConstruction;
+        Transform transformField;
+        string tagField = "Untagged";
+
+        public int layer;
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name) : this(name, typeof(Transform), false)
+        {
+        }
+
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (Type t in components)
+            {
+                AddComponent(t);
+            }
+        }
+
+        internal GameObject(string name, Type transformType, bool forClone)
+        {
+            this.name = name;
+            underConstruction = forClone;
+            transformField = (Transform)CreateComponent(transformType);
+            PlayerLoop.objects.Add(this);
+        }
+
+        public Transform transform
+        {
+            get { return transformField; }
+        }
+
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
+
+        public bool activeSelf
+        {
+            get { return activeSelfField; }
+        }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                for (Transform t = transformField; t != null; t = t.parentField)
+                {
+                    if (!t.gameObject.activeSelfField)
+                    {
+                        return false;
+                    }
+                }
+                return true;
+            }
+        }
+
+        public string tag
+        {
+            get { return tagField; }
+            set { tagField = value; }
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return tagField == tag;
+        }
+
+        public void SetActive(bool value)
+        {
+            if (activeSelfField == value)
+            {
+                return;
+            }
+            bool was = activeInHierarchy;
+            activeSelfField = value;
+            if (was != activeInHierarchy)
+            {
+                PlayerLoop.ActiveChanged(this, !was);
+            }
+        }
+
+        // Builds the component with this object as its owner, without waking it.
+        internal Component CreateComponent(Type type)
+        {
+            GameObject previous = constructing;
+            constructing = this;
+            Component c;
+            try
+            {
+                c = (Component)Activator.CreateInstance(type, true);
+            }
+            catch (System.Reflection.TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+            finally
+            {
+                constructing = previous;
+            }
+            c.owner = this;
+            components.Add(c);
+            PlayerLoop.components.Add(c);
+            return c;
+        }
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        // Adds the components named by [RequireComponent] first; a RectTransform replaces the Transform.
+        public Component AddComponent(Type componentType)
+        {
+            if (typeof(Transform).IsAssignableFrom(componentType))
+            {
+                if (componentType == typeof(RectTransform) && !(transformField is RectTransform))
+                {
+                    ReplaceTransform();
+                }
+                return transformField;
+            }
+            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                {
+                    if (t != null && GetComponent(t) == null)
+                    {
+                        AddComponent(t);
+                    }
+                }
+            }
+            Component c = CreateComponent(componentType);
+            if (!underConstruction && !PlayerLoop.building && activeInHierarchy)
+            {
+                PlayerLoop.Wake(c);
+            }
+            return c;
+        }
+
+        void ReplaceTransform()
+        {
+            Transform old = transformField;
+            components.Remove(old);
+            PlayerLoop.components.Remove(old);
+            RectTransform rt = (RectTransform)CreateComponent(typeof(RectTransform));
+            components.Remove(rt);
+            components.Insert(0, rt);
+            rt.TakeOver(old);
+            old.isDestroyed = true;
+            transformField = rt;
+        }
+
+        public T GetComponent<T>()
+        {
+            foreach (Component c in components)
+            {
+                if (c is T t)
+                {
+                    return t;
+                }
+            }
+            return default(T);
+        }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in components)
+            {
+                if (type.IsInstanceOfType(c))
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public T[] GetComponents<T>()
+        {
+            List<T> list = new List<T>();
+            foreach (Component c in components)
+            {
+                if (c is T t)
+                {
+                    list.Add(t);
+                }
+            }
+            return list.ToArray();
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive = false)
+        {
+            T[] all = GetComponentsInChildren<T>(includeInactive);
+            return all.Length > 0 ? all[0] : default(T);
+        }
+
+        // Depth first, this object first; objects inactive in the hierarchy only when asked.
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            List<T> list = new List<T>();
+            Collect(this, includeInactive, list);
+            return list.ToArray();
+        }
+
+        static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
+        {
+            if (includeInactive || go.activeInHierarchy)
+            {
+                foreach (Component c in go.components)
+                {
+                    if (c is T t)
+                    {
+                        list.Add(t);
+                    }
+                }
+            }
+            foreach (Transform child in go.transformField.children)
+            {
+                Collect(child.gameObject, includeInactive, list);
+            }
+        }
+
+        public void SendMessage(string methodName)
+        {
+            PlayerLoop.SendMessage(this, methodName, null, false, true);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            PlayerLoop.SendMessage(this, methodName, value, true, true);
+        }
+
+        // An active object by name, or by path ("a/b", "/root/child") from the top of the hierarchy.
+        public static GameObject Find(string name)
+        {
+            bool fromRoot = name.StartsWith("/");
+            string[] parts = name.Trim('/').Split('/');
+            foreach (GameObject go in PlayerLoop.objects)
+            {
+                if (go.isDestroyed || go.name != parts[parts.Length - 1] || !go.activeInHierarchy)
+                {
+                    continue;
+                }
+                Transform t = go.transformField;
+                bool match = true;
+                for (int i = parts.Length - 2; i >= 0 && match; i--)
+                {
+                    t = t.parentField;
+                    match = t != null && t.gameObject.name == parts[i];
+                }
+                if (match && (!fromRoot || t.parentField == null))
+                {
+                    return go;
+                }
+            }
+            return null;
+        }
+    }
+}

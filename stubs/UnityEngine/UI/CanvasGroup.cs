@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine (UnityEngine): CanvasGroup, the alpha and input switches of a UI subtree;
+// Selectable.IsInteractable honours interactable.
+namespace UnityEngine
+{
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+
+        public bool interactable { get; set; } = true;
+
+        public bool blocksRaycasts { get; set; } = true;
+    }
+}
