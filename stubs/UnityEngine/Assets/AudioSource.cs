@@ -8,7 +8,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         private float volumeField = 1f;
-         [NonSerialized] private bool playing;
 
         // Host-facing (not Unity API): every clip started on this source, in order.
         [NonSerialized] public readonly List<AudioClip> played = new List<AudioClip>();
@@ -24,28 +23,16 @@ namespace UnityEngine
             set { volumeField = Mathf.Clamp01(value); }
         }
 
-        public bool mute { get; set; }
-
-        public bool loop { get; set; }
-
-        // True from Play until Stop (nothing plays, so a clip never runs out).
-        public bool isPlaying
-        {
-            get { return playing; }
-        }
-
         public void Play()
         {
             if (clip != null && CanPlay())
             {
-                playing = true;
                 Record(clip, 1f);
             }
         }
 
         public void Stop()
         {
-            playing = false;
         }
 
         public void PlayOneShot(AudioClip clip)

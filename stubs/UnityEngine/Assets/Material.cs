@@ -23,13 +23,6 @@ namespace UnityEngine
             floats = new Dictionary<string, float>(source.floats);
         }
 
-        // The "_Color" property.
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
         public void SetColor(string name, Color value)
         {
             colors[name] = value;
