@@ -1,0 +1,174 @@
+// Jobs 1, 2 and 4 (JOBS.md): the stand-ins a launch starts, a run's hits and its end, the chaser.
+using System;
+using System.IO;
+using System.Linq;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
+using UnityEngine;
+using Xunit;
+
+public class RunTests
+{
+    static float Yaw(Vector3 p) { return (float)(Math.Atan2(p.x, p.z) * 180 / Math.PI); }
+
+    // The current target: the highest active one (the last one may still be disappearing).
+    static Energy Target(MainScene s)
+    {
+        return s.em.GetComponentsInChildren<Energy>().Where(e => e.gameObject.activeInHierarchy).OrderByDescending(e => e.transform.position.y).First();
+    }
+
+    // Degrees the marker still has to turn, in its spin direction, to point at the target.
+    static float Ahead(MainScene s)
+    {
+        float d = Mathf.DeltaAngle(Yaw(s.gm.marker.transform.position), Yaw(Target(s).transform.position));
+        return s.bud.isCWTurn ? d : -d;
+    }
+
+    static void Tap()
+    {
+        Input.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
+        Play.Frames(1);
+    }
+
+    // Taps so that the marker is `shortOf` degrees before the target in the frame that reads the
+    // tap (the bud turns before GameManager reads it): one frame of the needed length lines it up.
+    static void TapAt(MainScene s, float shortOf)
+    {
+        for (int i = 0; i < 1000 && !s.gm.blockPanel.activeSelf; i++)
+        {
+            float step = s.bud.runtimeSpeed * Play.FrameTime;
+            float rem = Ahead(s) - shortOf;
+            if (rem > step && rem <= 2 * step)
+            {
+                PlayerLoop.Frame((rem - step) / s.bud.runtimeSpeed);
+                Tap();
+                return;
+            }
+            Play.Frames(1);
+        }
+        Assert.True(s.gm.blockPanel.activeSelf, "the marker never came to the target");
+    }
+
+    static MainScene StartRun(string folder = null)
+    {
+        UnityEngine.Random.InitState(7);
+        MainScene s = Play.Launch(folder);
+        Play.Click("StartButton");
+        Assert.Equal(GameState.RUNTIME, s.gm.gState);
+        return s;
+    }
+
+    [Fact]
+    public void LaunchStartsTheStoreTheAdsAndTheSignIn()
+    {
+        Supersonic.Agent.start();
+        PlayGamesPlatform.InitializeInstance(new PlayGamesClientConfiguration());
+        PlayGamesPlatform.Activate();
+        Assert.False(Social.localUser.authenticated);
+
+        MainScene s = Play.Launch();
+
+        Assert.True(s.purchaser.CheckPurchaser());
+        Assert.True(Supersonic.Agent.isRewardedVideoAvailable());
+        Assert.True(Social.localUser.authenticated);
+    }
+
+    [Fact]
+    public void TapOnTheTargetGrowsTheTreeAndCleanHitsCountTheCombo()
+    {
+        MainScene s = StartRun();
+        float firstHeight = Target(s).transform.position.y;
+
+        TapAt(s, 3f);
+        Assert.Equal(1, s.gm.score);
+        Assert.Equal(1, s.gm.trunkCount);
+        Assert.True(Target(s).transform.position.y > firstHeight);
+        Assert.Contains("LvText: 1", s.Texts());
+        Assert.Equal(0, s.gm.gem);
+
+        TapAt(s, 0f);
+        TapAt(s, 0f);
+        Assert.Equal(3, s.gm.score);
+        Assert.Equal(3, s.gm.trunkCount);
+        Assert.Contains("ComboText: X2!", s.Texts());
+        Assert.Equal(1 + 2, s.gm.gem);
+        Assert.Equal(GameState.RUNTIME, s.gm.gState);
+    }
+
+    [Fact]
+    public void TapOffTheTargetEndsTheRunWithBestGemsLeaderboardAndSave()
+    {
+        PlayGamesPlatform.ReportedScores.Clear();
+        string folder = Play.NewDataFolder();
+        string save = Path.Combine(folder, "playerInfo.dat");
+        MainScene s = StartRun(folder);
+        TapAt(s, 0f);
+        TapAt(s, 60f);
+        Assert.True(s.gm.blockPanel.activeSelf);
+        Play.Wait(1.4f);
+        Assert.Equal(GameState.RUNTIME, s.gm.gState);
+        Assert.False(File.Exists(save));
+
+        Play.Wait(0.2f);
+        Assert.Equal(GameState.END, s.gm.gState);
+        Assert.Contains("BestScoreText: Best !!", s.Texts());
+        Assert.Contains("CurrentGemText: +1", s.Texts());
+        Assert.Equal(1, PlayGamesPlatform.ReportedScores["LEADERBOARD_ID_SCORE"]);
+        Assert.Equal(1, MainScene.FindActive("Pigeons").GetComponent<CllcHorizontalMover>().spawnCount);
+        Assert.Contains(s.gm.spawnTrunks, t => t.activeSelf && t.transform.Find("ScaleBase").localScale != Vector3.one);
+        Assert.True(File.Exists(save));
+
+        // No record: the best score stands.
+        Play.Click("RetryButton");
+        Play.Click("StartButton");
+        Tap();
+        Play.Wait(1.6f);
+        Assert.Equal(GameState.END, s.gm.gState);
+        Assert.Contains("BestScoreText: Best 1", s.Texts());
+        Assert.Contains("CurrentGemText: +0", s.Texts());
+    }
+
+    [Fact]
+    public void MarkerRunningIntoTheFailAreaEndsTheRun()
+    {
+        MainScene s = StartRun();
+        float passed = 0f;
+        for (int i = 0; i < 300 && !s.gm.blockPanel.activeSelf; i++)
+        {
+            passed = -Ahead(s);
+            Play.Frames(1);
+        }
+        Assert.True(s.gm.blockPanel.activeSelf);
+        Assert.InRange(passed, 0f, 20f);
+        Assert.False(s.chaser.success);
+        Play.Wait(1.6f);
+        Assert.Equal(GameState.END, s.gm.gState);
+    }
+
+    [Fact]
+    public void ChaserEndsARunThatDoesNotOutscoreIt()
+    {
+        // The host's chaser climbs a step every 1.5 s: a player who keeps hitting stays ahead.
+        MainScene s = StartRun();
+        for (int i = 0; i < 8; i++)
+        {
+            TapAt(s, 0f);
+        }
+        Assert.Equal(GameState.RUNTIME, s.gm.gState);
+        Assert.False(s.gm.blockPanel.activeSelf);
+        Assert.InRange(s.chaser.transform.position.y, 0f, s.gm.level - 1f);
+
+        // A chaser twice as fast catches the same player: it ends the run, and END follows.
+        s = Play.Launch();
+        s.chaser.orgChasingTime = 0.75f;
+        Play.Click("StartButton");
+        for (int i = 0; i < 20 && !s.gm.blockPanel.activeSelf; i++)
+        {
+            TapAt(s, 0f);
+        }
+        Assert.True(s.chaser.success);
+        Assert.True(s.chaser.transform.position.y >= s.gm.level + 0.5f);
+        Play.Wait(1.6f);
+        Assert.Equal(GameState.END, s.gm.gState);
+    }
+}
