@@ -113,8 +113,8 @@ public class EndingTrunkSizer : MonoBehaviour {
 
         float startRatio, endRatio;
         // Worked example for row 0 with thisDist 0.5. Part 1 matches (boundary 0.9/0.9), tDist
-        // 0.9, t = (0.9 - 0.5) / 0.8 = 0.5, and the result is Lerp(1.5, 0.8, 0.5) = 1.15.
-        float t = (tDist - thisDist) / thisPartDist;
+        // 0.9, t = (0.9 - 0.5 * 0.9) / 0.8 = 0.5625, and the result is Lerp(1.5, 0.8, 0.5625) = 1.106.
+        float t = (tDist - thisDist * thisSkinTotalDistSum) / thisPartDist;
 
         startRatio = jaggedArray_TrunkScale[idx][partIndexed].startScale;
         endRatio = jaggedArray_TrunkScale[idx][partIndexed].endScale;
