@@ -103,6 +103,7 @@ public class RunTests
         string save = Path.Combine(folder, "playerInfo.dat");
         MainScene s = StartRun(folder);
         TapAt(s, 0f);
+        TapAt(s, 0f);
         TapAt(s, 60f);
         Assert.True(s.gm.blockPanel.activeSelf);
         Play.Wait(1.4f);
@@ -112,11 +113,13 @@ public class RunTests
         Play.Wait(0.2f);
         Assert.Equal(GameState.END, s.gm.gState);
         Assert.Contains("BestScoreText: Best !!", s.Texts());
-        Assert.Contains("CurrentGemText: +1", s.Texts());
-        Assert.Equal(1, PlayGamesPlatform.ReportedScores["LEADERBOARD_ID_SCORE"]);
-        Assert.Equal(1, MainScene.FindActive("Pigeons").GetComponent<CllcHorizontalMover>().spawnCount);
+        Assert.Contains("CurrentGemText: +3", s.Texts());
+        Assert.Equal(2, PlayGamesPlatform.ReportedScores["LEADERBOARD_ID_SCORE"]);
         Assert.Contains(s.gm.spawnTrunks, t => t.activeSelf && t.transform.Find("ScaleBase").localScale != Vector3.one);
         Assert.True(File.Exists(save));
+        // A pigeon flies off for each gem of the try.
+        Play.Wait(2.5f);
+        Assert.Equal(3, s.cam.GetComponentsInChildren<CllcHorizontalPrefab>().Count(p => p.name.StartsWith("Pigeon")));
 
         // No record: the best score stands.
         Play.Click("RetryButton");
@@ -124,7 +127,7 @@ public class RunTests
         Tap();
         Play.Wait(1.6f);
         Assert.Equal(GameState.END, s.gm.gState);
-        Assert.Contains("BestScoreText: Best 1", s.Texts());
+        Assert.Contains("BestScoreText: Best 2", s.Texts());
         Assert.Contains("CurrentGemText: +0", s.Texts());
     }
 
