@@ -331,7 +331,8 @@ public class MainScene
         gm.mainPanel = main;
         ui.mainAnim = main.GetComponent<Animator>();
         gm.startButton = Btn(main.transform, "StartButton", () => gm.GameStart());
-        Btn(main.transform, "SkinButton", () => ui.TogglePanel(ui.skinPanel));
+        Btn(main.transform, "SkinButton", () => ui.TogglePanel(ui.skinPanel))
+            .onClick.AddListener(() => ui.ToggleSkinScroll()); // the open tab's locks and count
         Btn(main.transform, "MenuButton", () => ui.TogglePanel(ui.menuPanel));
         ui.noAdButton = Btn(main.transform, "NoAdButton", () => purchaser.BuyNoAd()).gameObject;
         ui.andriodAchievement = Btn(main.transform, "AchievementButton", () => gpgs.ShowAchievement()).gameObject;
@@ -340,7 +341,9 @@ public class MainScene
         ui.freeSkinTitle = Txt(ui.freeSkinGO.transform, "FreeSkinTitle");
         ui.freeSkinName = Txt(ui.freeSkinGO.transform, "FreeSkinName");
         ui.freeSkinImage = Obj(ui.freeSkinGO.transform, "FreeSkinImage").AddComponent<Image>();
-        ui.freeSkinBTText = Txt(Btn(ui.freeSkinGO.transform, "TryFreeButton", () => video.ShowFreeTrialRewardVideo()).transform, "Text");
+        Button tryFree = Btn(ui.freeSkinGO.transform, "TryFreeButton", () => video.ShowFreeTrialRewardVideo());
+        tryFree.onClick.AddListener(() => ui.TogglePanel(ui.freeSkinGO)); // the offer closes once taken
+        ui.freeSkinBTText = Txt(tryFree.transform, "Text");
 
         // Play.
         GameObject runtime = Panel(C, "RuntimePanel");

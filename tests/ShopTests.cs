@@ -1,0 +1,504 @@
+// Jobs 8 to 14: skins with gems, store purchases, ads, free gift, first gift, package offer, end reward panel.
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+public class ShopTests
+{
+    // A scene whose Purchaser initializes a store of its own (as at a process start): no receipts
+    // from an earlier test, and approvals go to this scene.
+    static MainScene Fresh(string folder = null)
+    {
+        ForgetStore();
+        return Play.Launch(folder);
+    }
+
+    static void ForgetStore()
+    {
+        typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    static bool Shown(string path)
+    {
+        return MainScene.FindActive(path) != null;
+    }
+
+    static float MarkerToTarget()
+    {
+        Energy e = UnityEngine.Object.FindObjectOfType<Energy>();
+        if (e == null)
+        {
+            return -1f;
+        }
+        Vector3 m = GameManager.instance.marker.transform.position, t = e.transform.position;
+        m.y = t.y = 0f;
+        return Vector3.Angle(m, t);
+    }
+
+    // Taps the frame before the marker is near (hit) or while it is far off (miss); stops at a fail.
+    static void TapWhen(bool hit)
+    {
+        float last = 999f;
+        while (!GameManager.instance.blockPanel.activeSelf)
+        {
+            float a = MarkerToTarget();
+            if (a >= 0f && (hit ? a < 4f && a < last : a > 40f))
+            {
+                Input.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
+                Play.Frames(1);
+                return;
+            }
+            last = a;
+            Play.Frames(1);
+        }
+    }
+
+    // One try from START to END: an optional hit, then a miss.
+    static void Run(bool hit = false)
+    {
+        Play.Click("StartButton");
+        if (hit)
+        {
+            TapWhen(true);
+            Assert.Equal(1, GameManager.instance.score);
+            Play.Wait(0.4f);
+        }
+        TapWhen(false);
+        Play.Wait(2f);
+        Assert.Equal(GameState.END, GameManager.instance.gState);
+    }
+
+    static void Retry()
+    {
+        Play.Click("RetryButton");
+        Play.Frames(2);
+    }
+
+    static string Price(string skin)
+    {
+        return MainScene.FindActive(skin + "/Button/Panel/Text").GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    static void OwnAll(bool owned)
+    {
+        GameManager gm = GameManager.instance;
+        for (int i = 2; i < gm.trunkCollect.Count; i++) gm.trunkCollect[i] = owned;
+        for (int i = 2; i < gm.budCollect.Count; i++) gm.budCollect[i] = owned;
+    }
+
+    [Fact]
+    public void Job8_GemBuyShowsTheSkinAndSelectConfirmChangesTheTrunk()
+    {
+        MainScene s = Fresh();
+        s.gm.gem = 250;
+        Play.Click("SkinButton");
+        Assert.Contains("SkinCountText: 2/21", s.Texts());
+        Assert.True(Shown("TrunkSkin5/Button"));
+        Assert.False(Shown("TrunkSkin1/Button"));
+
+        Play.Click("TrunkSkin5/Button/InGamePrice");
+        Assert.Equal(150, s.gm.gem);
+        Assert.Contains("ResultText: Winter", s.Texts());
+        Assert.Contains("SkinCountText: 3/21", s.Texts());
+        Assert.False(Shown("TrunkSkin5/Button"));
+
+        Play.Click("TrunkSkin1");
+        Play.Click("ConfirmSkinButton");
+        Assert.Equal(1, s.gm.selectTrunkSkin);
+        Play.Click("TrunkSkin5");
+        Assert.Equal(1, s.gm.selectTrunkSkin);
+        Play.Click("ConfirmSkinButton");
+        Assert.Equal(5, s.gm.selectTrunkSkin);
+
+        Play.Click("BudToggle");
+        Assert.Contains("SkinCountText: 2/16", s.Texts());
+        Play.Click("BudSkin4/Button/InGamePrice");
+        Assert.Equal(50, s.gm.gem);
+        Assert.Equal(4, s.gm.selectBudSkin);
+    }
+
+    [Fact]
+    public void GemBuyChecksThePriceFirst()
+    {
+        MainScene s = Fresh();
+        s.gm.gem = 99;
+        Play.Click("SkinButton");
+        Play.Click("TrunkSkin5/Button/InGamePrice");
+        Assert.True(s.notice.GemPanel.activeSelf);
+        Assert.False(s.gm.trunkCollect[5]);
+        Play.Click("BudToggle");
+        Play.Click("BudSkin4/Button/InGamePrice");
+        Assert.False(s.gm.budCollect[4]);
+        Assert.Equal(99, s.gm.gem);
+    }
+
+    [Fact]
+    public void NewTreeDrawsEveryUnownedSkinFrom2AndNever0Or1()
+    {
+        MainScene s = Fresh();
+        OwnAll(false);
+        for (int i = 2; i < s.gm.budCollect.Count; i++) s.gm.budCollect[i] = true;
+        s.gm.trunkCollect[1] = false;
+        s.gm.gem = 19 * 100;
+        Run();
+        Assert.True(Shown("NewTreeButton"));
+        for (int i = 0; i < 19; i++)
+        {
+            Play.Click("NewTreeButton");
+        }
+        Assert.Equal(0, s.gm.gem);
+        Assert.All(Enumerable.Range(2, 19), i => Assert.True(s.gm.trunkCollect[i]));
+        Assert.False(s.gm.trunkCollect[1]);
+        Assert.False(s.skinm.CheckSkinAvailable(SkinType.TRUNK));
+    }
+
+    [Fact]
+    public void Skin0IsARandomOwnedSkinRerolledEachNewTree()
+    {
+        MainScene s = Fresh();
+        s.gm.trunkCollect[5] = true;
+        Play.Click("SkinButton");
+        Play.Click("TrunkSkin0");
+        Play.Click("ConfirmSkinButton");
+        Play.Click("SkinCloseButton");
+        Assert.True(s.gm.CheckSelectedRandomSkin(SkinType.TRUNK));
+        var seen = new System.Collections.Generic.HashSet<int>();
+        for (int i = 0; i < 12 && seen.Count < 2; i++)
+        {
+            seen.Add(s.gm.selectTrunkSkin);
+            Run();
+            Retry();
+        }
+        Assert.Equal(new[] { 1, 5 }, seen.OrderBy(x => x));
+    }
+
+    [Fact]
+    public void Job9_StoreDeclinesFromTheHostAndOfflinePricesUntilUp()
+    {
+        MainScene s = Fresh();
+        Play.Click("NoAdButton");
+        Assert.True(Shown("NoAdButton"));
+        Assert.False(s.gm.noAdPurchased);
+        Play.Click("SkinButton");
+        Assert.Equal("", Price("TrunkSkin5"));
+        Play.Click("TrunkSkin5/Button/Panel");
+        Assert.False(s.gm.trunkCollect[5]);
+
+        ForgetStore();
+        Play.Click("BudToggle");
+        Assert.Equal("offline", Price("BudSkin3"));
+    }
+
+    [Fact]
+    public void ApprovedPurchasesGrantNoAdStarterPackAndSkins()
+    {
+        string folder = Play.NewDataFolder();
+        MainScene s = Fresh(folder);
+        try
+        {
+            StandInStore.Approve("SpinTree.RemoveAds");
+            Assert.True(s.gm.noAdPurchased);
+            Assert.False(Shown("NoAdButton"));
+            s = Play.Launch(folder);
+            Assert.True(s.gm.noAdPurchased);
+
+            s = Fresh();
+            s.gm.tryCount = 5;
+            Run();
+            Retry();
+            Assert.True(s.ui.packageAD.gameObject.activeSelf);
+            StandInStore.Approve("SpinTree.StarterPack");
+            Assert.True(new[] { 2, 3, 4, 5 }.All(i => s.gm.trunkCollect[i]));
+            Assert.True(s.gm.budCollect[3]);
+            Assert.True(s.gm.noAdPurchased);
+            Assert.False(Shown("NoAdButton"));
+            Assert.False(s.ui.packageAD.gameObject.activeSelf);
+            Assert.True(s.notice.PackagePanel.activeSelf);
+            string[] items = s.notice.PackagePanel.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).ToArray();
+            Assert.Equal(new[] { "Spring", "Summer", "Fall", "Winter", "Rose" }, items.Where(t => t.Length > 0).Skip(1));
+
+            StandInStore.Approve("SpinTree.Butterfly");
+            Assert.True(s.gm.trunkCollect[6]);
+            StandInStore.Approve("spintree.cactus");
+            Assert.True(s.gm.budCollect[15]);
+        }
+        finally
+        {
+            ForgetStore();
+        }
+    }
+
+    [Fact]
+    public void Job10_RewardVideoGivesGemsAndSkipsTheNextInterstitial()
+    {
+        MainScene s = Fresh();
+        Run();
+        Play.Click("RewardVideoButton");
+        Assert.Equal(10, s.gm.gem);
+        Assert.True(s.ui.isPassInterstitial);
+        s.gm.tryCount = 2;
+        Retry();
+        Run();
+        Assert.True(Supersonic.Agent.isInterstitialReady());
+        Retry();
+        Run();
+        Assert.True(Supersonic.Agent.isInterstitialReady());
+        Assert.False(s.ui.isPassInterstitial);
+
+        Retry();
+        Play.Click("MenuButton");
+        Play.Click("OfferwallButton");
+        Assert.Equal(10, s.gm.gem);
+    }
+
+    [Fact]
+    public void InterstitialLoadsAtRound3ShowsAtRound4NeverAfterNoAd()
+    {
+        MainScene s = Fresh();
+        Play.Wait(3.1f);
+        Assert.True(Supersonic.Agent.isInterstitialReady());
+        s.gm.tryCount = 3;
+        Run();
+        Assert.False(Supersonic.Agent.isInterstitialReady());
+        s.gm.tryCount = 6;
+        Retry();
+        Run();
+        Assert.False(Supersonic.Agent.isInterstitialReady());
+        Retry();
+        Run();
+        Assert.True(Supersonic.Agent.isInterstitialReady());
+        Assert.True(s.ui.ratePanel.activeSelf);
+        Retry();
+        Run();
+        Assert.False(Supersonic.Agent.isInterstitialReady());
+
+        try
+        {
+            s = Fresh();
+            StandInStore.Approve("SpinTree.RemoveAds");
+            Play.Wait(3.5f);
+            s.gm.tryCount = 2;
+            Run();
+            Assert.False(Supersonic.Agent.isInterstitialReady());
+        }
+        finally
+        {
+            ForgetStore();
+        }
+    }
+
+    [Fact]
+    public void Job10_TryFreeAppliesAnUnownedTrunkSkinForOneTree()
+    {
+        MainScene s = Fresh();
+        s.gm.tryCount = 4;
+        Run();
+        Retry();
+        Assert.True(s.ui.freeSkinGO.activeSelf);
+        int offered = s.ui.tempSelectedSkinIdx;
+        Assert.False(s.gm.trunkCollect[offered]);
+        Assert.Contains("FreeSkinName: " + s.lm.GetSkinName(SkinType.TRUNK, offered), s.Texts());
+
+        Play.Click("TryFreeButton");
+        Assert.Equal(offered, s.gm.selectTrunkSkin);
+        Assert.False(s.ui.freeSkinGO.activeSelf);
+        Assert.True(s.notice.FreeSkinPanel.activeSelf);
+        Assert.Equal(DateTime.Now.DayOfYear, PlayerPrefs.GetInt("TodayFreeSkin_Day"));
+        Run();
+        Assert.Equal(offered, s.gm.selectTrunkSkin);
+        Retry();
+        Assert.Equal(1, s.gm.selectTrunkSkin);
+        Assert.False(s.gm.trunkCollect[offered]);
+    }
+
+    [Fact]
+    public void FreeTrialNeedsMoreThan3TriesTodayUnclaimedASkinLeftAndAVideo()
+    {
+        MainScene s = Fresh();
+        s.gm.tryCount = 2;
+        Run();
+        Retry();
+        Assert.False(s.ui.freeSkinGO.activeSelf);
+
+        Supersonic.Agent.start();
+        Run();
+        Retry();
+        Assert.False(s.ui.freeSkinGO.activeSelf);
+        Supersonic.Agent.initRewardedVideo("", "");
+
+        OwnAll(true);
+        Run();
+        Retry();
+        Assert.False(s.ui.freeSkinGO.activeSelf);
+        OwnAll(false);
+
+        TimeManager.instance.SetTodayFreeSkin();
+        Run();
+        Retry();
+        Assert.False(s.ui.freeSkinGO.activeSelf);
+
+        PlayerPrefs.DeleteKey("TodayFreeSkin_Day");
+        Run();
+        Retry();
+        Assert.True(s.ui.freeSkinGO.activeSelf);
+    }
+
+    [Fact]
+    public void Job11_FreeGiftGivesGemsThenCountsDown6Hours()
+    {
+        MainScene s = Fresh();
+        s.gm.tryCount = 1;
+        Run();
+        Assert.True(Shown("FreeGiftButton"));
+        Play.Click("FreeGiftButton");
+        Assert.Equal(10, s.gm.gem);
+        Assert.True((DateTime.Now - s.gm.freeGiftTimeStamp).TotalSeconds < 5);
+        Play.Click("ResultCloseButton");
+
+        s.gm.tryCount = 6;
+        Run();
+        Play.Wait(1.1f);
+        Assert.False(Shown("FreeGiftButton"));
+        Assert.Matches(new Regex(@"^05:59:\d\d$"), s.ui.freeGiftTimeText.text);
+
+        s.gm.freeGiftTimeStamp = DateTime.Now.AddHours(-6).AddSeconds(-2);
+        Play.Wait(1.1f);
+        Assert.True(Shown("FreeGiftButton"));
+    }
+
+    [Fact]
+    public void FreeGiftIsOfferedOnlyPast6Hours()
+    {
+        MainScene s = Fresh();
+        s.gm.freeGiftTimeStamp = DateTime.Now.AddHours(-6).AddSeconds(30);
+        s.gm.tryCount = 1;
+        Run();
+        Play.Wait(1.1f);
+        Assert.False(Shown("FreeGiftButton"));
+        Assert.Matches(new Regex(@"^00:00:[0-3]\d$"), s.ui.freeGiftTimeText.text);
+        Retry();
+        s.gm.freeGiftTimeStamp = DateTime.Now.AddHours(-6).AddSeconds(-1);
+        s.gm.tryCount = 6;
+        Run();
+        Assert.True(Shown("FreeGiftButton"));
+    }
+
+    [Fact]
+    public void Job12_FirstGiftAfter4TriesGivesSkinPriceOnce()
+    {
+        string folder = Play.NewDataFolder();
+        MainScene s = Fresh(folder);
+        s.gm.tryCount = 3;
+        Run();
+        Retry();
+        Assert.False(Shown("StartBoostPanel"));
+        Run();
+        Retry();
+        Play.Click("StartBoostPanel");
+        Assert.Equal(100, s.gm.gem);
+        Play.Frames(1);
+        Assert.False(Shown("StartBoostPanel"));
+
+        s = Play.Launch(folder);
+        Assert.Equal(100, s.gm.gem);
+        s.gm.tryCount = 5;
+        Run();
+        Retry();
+        Assert.False(Shown("StartBoostPanel"));
+    }
+
+    [Fact]
+    public void Job13_PackageOfferOpensAtTry6WithItsSixItems()
+    {
+        MainScene s = Fresh();
+        s.gm.tryCount = 5;
+        Run();
+        Retry();
+        Assert.True(Shown("PackageADPanel"));
+        var items = s.ui.packageAD.GetComponentsInChildren<PackageElement>();
+        Assert.Equal(6, items.Length);
+        Assert.Equal(new[] { "Spring", "Summer", "Fall", "Winter", "Rose", "" },
+            items.Select(e => e.transform.Find("Desc").GetComponent<UnityEngine.UI.Text>().text));
+        Play.Click("PackageCloseButton");
+        Run();
+        Retry();
+        Assert.False(Shown("PackageADPanel"));
+    }
+
+    [Fact]
+    public void PackageIsOfferedWhileUnboughtAndAnItemUnowned()
+    {
+        MainScene s = Fresh();
+        try
+        {
+            foreach (int i in new[] { 2, 3, 4, 5 }) s.gm.trunkCollect[i] = true;
+            s.gm.budCollect[3] = true;
+            s.gm.tryCount = 15;
+            Run();
+            Retry();
+            Assert.True(Shown("PackageADPanel"));
+            Play.Click("PackageCloseButton");
+
+            StandInStore.Approve("SpinTree.RemoveAds");
+            s.gm.tryCount = 5;
+            Run();
+            Retry();
+            Assert.False(Shown("PackageADPanel"));
+
+            s = Fresh();
+            s.gm.packageCollect[0] = true;
+            s.gm.tryCount = 5;
+            Run();
+            Retry();
+            Assert.False(Shown("PackageADPanel"));
+        }
+        finally
+        {
+            ForgetStore();
+        }
+    }
+
+    [Fact]
+    public void Job14_EndRewardPanelNewTreeThenShareOnARecord()
+    {
+        string folder = Play.NewDataFolder();
+        MainScene s = Fresh(folder);
+        s.gm.gem = 100;
+        Run();
+        Assert.True(Shown("NewTreePanel"));
+        Play.Click("NewTreeButton");
+        Assert.Equal(0, s.gm.gem);
+        Assert.Equal(5, s.gm.trunkCollect.Count(b => b) + s.gm.budCollect.Count(b => b));
+
+        s = Play.Launch(folder);
+        s.gm.isReserveShareCapture = false;
+        Run(true);
+        Assert.True(Shown("SharePanel"));
+        Play.Frames(1);
+        Assert.NotNull(s.ui.sharePanelScreenShotPreview.texture);
+        Retry();
+        Run();
+        Assert.False(Shown("SharePanel"));
+    }
+
+    [Fact]
+    public void FirstRunNeverSharesAndTheRoundsCycleEvery5()
+    {
+        MainScene s = Fresh();
+        string[] panels = { null, "RewardVideoPanel", "FreeGiftPanel", "RewardVideoPanel", "SkinADPanel", null };
+        for (int round = 1; round <= 5; round++)
+        {
+            Run(round == 1);
+            if (round == 1) Assert.Contains(s.Texts(), t => t.StartsWith("BestScoreText") && t.Contains("!"));
+            Assert.False(Shown("SharePanel"));
+            Assert.Equal(panels[round] != null, Shown("GemInfoPanel"));
+            if (panels[round] != null) Assert.True(Shown(panels[round]));
+            Assert.Equal(round == 3, s.ui.ratePanel.activeSelf);
+            Retry();
+        }
+    }
+}
