@@ -344,7 +344,8 @@ public class Purchaser : MonoBehaviour, IStoreListener
             return false;
         }
         Product product = m_StoreController.products.WithID(kProductID_no_ad);
-        return product != null && product.hasReceipt;
+        Product package = m_StoreController.products.WithID(kProductID_starterPack);
+        return (product != null && product.hasReceipt) || (package != null && package.hasReceipt);
     }
 
     private void BuyProductID(string productId)

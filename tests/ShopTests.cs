@@ -474,6 +474,7 @@ public class ShopTests
         Assert.Equal(0, s.gm.gem);
         Assert.Equal(5, s.gm.trunkCollect.Count(b => b) + s.gm.budCollect.Count(b => b));
 
+        PlayerLoop.Quit();
         s = Play.Launch(folder);
         s.gm.isReserveShareCapture = false;
         Run(true);
