@@ -643,11 +643,9 @@ public class UIManager : MonoBehaviour {
 			freeSkinBTText.text = string.Format("{0}",LanguageManager.instance.GetFreeSkinTrialTitle(1));
 			freeSkinName.text = string.Format("{0}", LanguageManager.instance.GetSkinName(SkinType.TRUNK, tryTreeIdx));
 			freeSkinImage.sprite = gm.skinm.trunkSkinImage[tryTreeIdx];
-			// Marks the trial as reserved and records the chosen index so CheckFreeSkinOngoing can
-			// apply it.
+			// Records the chosen index; the trial starts only when its video rewards it
+			// (VideoScript), and the next Outro ends it.
 			canTryFreeSkin = false;
-			reserveFreeSkin = true;
-			gm.isInFreeTrySkin = true;
 			tempSelectedSkinIdx = tryTreeIdx;
 		}
 	}

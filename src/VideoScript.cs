@@ -82,6 +82,7 @@ public class VideoScript : MonoBehaviour
                 int tmpSkinIdx = UIManager.instance.tempSelectedSkinIdx;
 
                 GameManager.instance.selectTrunkSkin = tmpSkinIdx;
+                GameManager.instance.isInFreeTrySkin = true;
 
                 Notice.instance.ShowFreeSkin(tmpSkinIdx);
 

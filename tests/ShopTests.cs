@@ -167,12 +167,14 @@ public class ShopTests
         Play.Click("SkinCloseButton");
         Assert.True(s.gm.CheckSelectedRandomSkin(SkinType.TRUNK));
         var seen = new System.Collections.Generic.HashSet<int>();
-        for (int i = 0; i < 12 && seen.Count < 2; i++)
+        UnityEngine.Random.InitState(5);
+        for (int i = 0; i < 8; i++)
         {
             seen.Add(s.gm.selectTrunkSkin);
             Run();
             Retry();
         }
+        Assert.True(s.gm.CheckSelectedRandomSkin(SkinType.TRUNK));
         Assert.Equal(new[] { 1, 5 }, seen.OrderBy(x => x));
     }
 
@@ -342,9 +344,13 @@ public class ShopTests
         Assert.False(s.ui.freeSkinGO.activeSelf);
 
         PlayerPrefs.DeleteKey("TodayFreeSkin_Day");
+        s.gm.selectTrunkSkin = 0;
         Run();
         Retry();
         Assert.True(s.ui.freeSkinGO.activeSelf);
+        Run();
+        Retry();
+        Assert.True(s.gm.CheckSelectedRandomSkin(SkinType.TRUNK));
     }
 
     [Fact]
