@@ -119,6 +119,8 @@ public class ShopTests
         Play.Click("BudSkin4/Button/InGamePrice");
         Assert.Equal(50, s.gm.gem);
         Assert.Equal(4, s.gm.selectBudSkin);
+        Play.Click("BudSkin1");
+        Assert.Equal(1, s.gm.selectBudSkin);
     }
 
     [Fact]
@@ -206,6 +208,8 @@ public class ShopTests
             Assert.True(s.gm.noAdPurchased);
             Assert.False(Shown("NoAdButton"));
             s = Play.Launch(folder);
+            Assert.True(s.gm.noAdPurchased);
+            Run();
             Assert.True(s.gm.noAdPurchased);
 
             s = Fresh();
@@ -425,6 +429,9 @@ public class ShopTests
         Run();
         Retry();
         Assert.True(Shown("PackageADPanel"));
+        Play.Click("PackageBuyButton");
+        Assert.True(Shown("PackageADPanel"));
+        Assert.False(s.gm.packageCollect[0] || s.gm.trunkCollect[2]);
         var items = s.ui.packageAD.GetComponentsInChildren<PackageElement>();
         Assert.Equal(6, items.Length);
         Assert.Equal(new[] { "Spring", "Summer", "Fall", "Winter", "Rose", "" },
@@ -475,7 +482,7 @@ public class ShopTests
         MainScene s = Fresh(folder);
         s.gm.gem = 100;
         Run();
-        Assert.True(Shown("NewTreePanel"));
+        Assert.Contains("NewTreeText: New Tree", s.Texts());
         Play.Click("NewTreeButton");
         Assert.Equal(0, s.gm.gem);
         Assert.Equal(5, s.gm.trunkCollect.Count(b => b) + s.gm.budCollect.Count(b => b));
@@ -505,7 +512,9 @@ public class ShopTests
             Assert.Equal(panels[round] != null, Shown("GemInfoPanel"));
             if (panels[round] != null) Assert.True(Shown(panels[round]));
             Assert.Equal(round == 3, s.ui.ratePanel.activeSelf);
+            if (round == 4) Play.Click("SkinADBuyButton");
             Retry();
         }
+        Assert.Equal(4, s.gm.trunkCollect.Count(b => b) + s.gm.budCollect.Count(b => b));
     }
 }
