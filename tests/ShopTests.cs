@@ -207,6 +207,7 @@ public class ShopTests
             StandInStore.Approve("SpinTree.RemoveAds");
             Assert.True(s.gm.noAdPurchased);
             Assert.False(Shown("NoAdButton"));
+            // A relaunch with the same store, which keeps the receipt as a real store does.
             s = Play.Launch(folder);
             Assert.True(s.gm.noAdPurchased);
             Run();
@@ -489,7 +490,7 @@ public class ShopTests
 
         PlayerLoop.Quit();
         s = Play.Launch(folder);
-        s.gm.isReserveShareCapture = false;
+        s.gm.isReserveShareCapture = false; // set by the load's skin setter: only the record counts
         Run(true);
         Assert.True(Shown("SharePanel"));
         Play.Frames(1);
