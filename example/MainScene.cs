@@ -476,6 +476,8 @@ public class MainScene
         gpgs.cloudGO = Obj(Btn(M, "CloudButton", () => gpgs.CheckAnth()).transform, "CloudIcon");
         Btn(M, "FacebookPageButton", () => ui.ShowFacebookPage());
         Btn(M, "StudioPageButton", () => ui.ShowStudioPage());
+        // The native rate popup (UIManager's "NativePopup" object); shown until rated or declined.
+        ui.rate = Btn(M, "RatePopupButton", () => NativePopup.CreateRatePopup()).gameObject;
         ui.creditPanel = Panel(C, "CreditPanel");
         ui.exitPanel = Panel(C, "ExitPanel");
         Btn(ui.exitPanel.transform, "ExitYesButton", () => ui.ConfirmQuit());

@@ -89,6 +89,17 @@ public static class Program
                     Console.WriteLine(arg + " position " + Format(go.transform.position) + " rotation " + Format(go.transform.rotation.eulerAngles));
                 }
                 break;
+            case "answer":
+                // The player's answer to the next native rate dialogs: YES, NO, LATER or FORTH.
+                AndroidDialogResult a;
+                if (!Enum.TryParse(arg, true, out a))
+                {
+                    Console.WriteLine("answer needs YES, NO, LATER or FORTH: " + arg);
+                    break;
+                }
+                NativeDialogAnswer.Android = a;
+                NativeDialogAnswer.IOS = (IOSDialogResult)a;
+                break;
             case "quit":
                 PlayerLoop.Quit();
                 break;

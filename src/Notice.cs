@@ -53,7 +53,7 @@ public class Notice : MonoBehaviour
         fSkinImage = FreeSkinPanel.transform.Find("back/Body/Image").GetComponent<Image>();
 
         packageText = PackagePanel.transform.Find("back/Title").GetComponent<Text>();
-        packageElements = PackagePanel.transform.Find("back/Body").GetComponentsInChildren<PackageElement>();
+        packageElements = PackagePanel.transform.Find("back/Body").GetComponentsInChildren<PackageElement>(true);
     }
 
     public void ShowError(int errorCode) {
