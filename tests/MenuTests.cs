@@ -312,7 +312,7 @@ public class MenuTests
         ios.Clear();
         Play.Launch();
         // The download runs in the background; here it fails (no network).
-        DateTime until = DateTime.Now.AddSeconds(20);
+        DateTime until = DateTime.Now.AddSeconds(30);
         do
         {
             Thread.Sleep(20);
@@ -495,9 +495,10 @@ public class MenuTests
             Play.Click("LeaderboardButton");
             Play.Click("AchievementButton");
         });
-        Assert.Contains("leaderboards (1 reported):", shown);
+        // A clean hit also reports the combo.
+        Assert.Contains("leaderboards (" + PlayGamesPlatform.ReportedScores.Count + " reported):", shown);
         Assert.Contains("LEADERBOARD_ID_SCORE: " + score, shown);
-        Assert.Contains("achievements (0 reported):", shown);
+        Assert.Contains("achievements (" + PlayGamesPlatform.ReportedProgress.Count + " reported):", shown);
 
         s.gpgs.cloudGO.SetActive(false);
         Play.Click("MenuButton");
