@@ -237,6 +237,8 @@ public class MainScene
         audio.xMas_silentnight = Clips("SilentNight", 13);
         audio.hitSoundsLibrary = Clips("Hit", 6);
         Fill(audio);
+        // The collectible source plays the clip set on it.
+        audio.cllcAudioSource.clip = new AudioClip { name = "Collectible" };
 
         Obj(null, "TimeManager").AddComponent<TimeManager>().giftIntervalBySeconds = 6 * 60 * 60;
         gpgs = Obj(null, "GPGSManager").AddComponent<GPGSManager>();
