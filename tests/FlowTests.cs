@@ -111,6 +111,9 @@ public class FlowTests
         Assert.NotNull(bird.GetComponent<CllcBranchFlyMover>());
         Assert.Equal(100.0, PlayGamesPlatform.ReportedProgress["ACHIEVEMENT_ID_19"]);
         Assert.Equal(100.0, PlayGamesPlatform.ReportedProgress["ACHIEVEMENT_ID_1"]);
+        // The bird flies in and lands on the branch.
+        Play.Wait(2.5f);
+        Assert.True(bird.transform.Find("Flyer").GetComponent<Animator>().GetBool("Landed"));
 
         Play.Click("CollectiblePanel/CollectibleCloseButton");
         int gems = s.gm.gem;
