@@ -53,11 +53,22 @@ public class FlowTests
         throw new Exception("the marker never met the target at level " + s.gm.level);
     }
 
-    // A run that fails at once: the first target is at least 90 degrees off the marker.
+    // Taps while the marker points well away from the target (a hit one is gone after 0.3 s).
+    static void Miss(MainScene s)
+    {
+        Play.Wait(0.3f);
+        while (Math.Abs(Mathf.DeltaAngle(Yaw(Target(s).transform.position), Yaw(s.gm.marker.transform.position))) < 30f)
+        {
+            Play.Frames(1);
+        }
+        Tap();
+        Play.Frames(1);
+    }
+
     static void FailedRun(MainScene s)
     {
         Play.Click("StartButton");
-        Tap();
+        Miss(s);
         Play.Wait(1.6f);
         Assert.Equal(GameState.END, s.gm.gState);
     }
@@ -131,8 +142,7 @@ public class FlowTests
         Play.Click("StartButton");
         Hit(s);
         Hit(s);
-        Play.Wait(0.2f);
-        Tap();
+        Miss(s);
         Play.Wait(1.6f);
         Assert.Equal(2, s.gm.trunkCount);
         Play.Click("RetryButton");
@@ -392,8 +402,7 @@ public class FlowTests
         Assert.Equal(GameState.RUNTIME, s.gm.gState);
 
         // FAIL: nothing while the end is pending; END: menu, then START.
-        Tap();
-        Play.Frames(1);
+        Miss(s);
         PressBack();
         Play.Wait(1.6f);
         Assert.Equal(GameState.END, s.gm.gState);
