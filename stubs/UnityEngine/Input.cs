@@ -25,11 +25,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
 
-        public static Touch GetTouch(int index)
-        {
-            return frameTouches[index];
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return frameKeys.Contains(key);

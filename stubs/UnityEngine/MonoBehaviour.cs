@@ -59,11 +59,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public void StopAllCoroutines()
-        {
-            PlayerLoop.StopCoroutines(this);
-        }
     }
 
     public class YieldInstruction

@@ -128,11 +128,5 @@ namespace UnityEngine
                 Save();
             }
         }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
     }
 }

@@ -40,12 +40,6 @@ namespace UnityEngine
             vectors[name] = value;
         }
 
-        public Vector4 GetVector(string name)
-        {
-            Vector4 v;
-            return vectors.TryGetValue(name, out v) ? v : new Vector4(0f, 0f, 0f, 0f);
-        }
-
         public void SetFloat(string name, float value)
         {
             floats[name] = value;
