@@ -466,12 +466,20 @@ public class MenuTests
             Play.Wait(1f);
         }
         Assert.True(s.ui.packageAD.gameObject.activeSelf);
-        UnityEngine.Purchasing.StandInStore.Approve("SpinTree.StarterPack");
-        Play.Frames(1);
-        Assert.True(s.notice.PackagePanel.activeSelf);
-        Assert.Contains("Title: Purchase Done!", s.Texts());
-        Assert.Contains("Desc: Spring", s.Texts());
-        Assert.Contains("Desc: Rose", s.Texts());
+        try
+        {
+            UnityEngine.Purchasing.StandInStore.Approve("SpinTree.StarterPack");
+            Play.Frames(1);
+            Assert.True(s.notice.PackagePanel.activeSelf);
+            Assert.Contains("Title: Purchase Done!", s.Texts());
+            Assert.Contains("Desc: Spring", s.Texts());
+            Assert.Contains("Desc: Rose", s.Texts());
+        }
+        finally
+        {
+            // The approved receipt lives in Purchaser's static store: the next scene starts its own.
+            typeof(Purchaser).GetField("m_StoreController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        }
     }
 
     // ---- job 22: sign-in ----
