@@ -105,7 +105,7 @@ namespace UnityEngine
             while (nextEvent < clipEvents.Length && clipEvents[nextEvent].time <= clipTime)
             {
                 AnimationEvent e = clipEvents[nextEvent++];
-                if (!PlayerLoop.SendMessage(gameObject, e.functionName, null, false, false))
+                if (!PlayerLoop.SendMessage(gameObject, e.functionName))
                 {
                     Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + playing.name + "' has no receiver! Are you missing a component?");
                 }
@@ -153,26 +153,10 @@ namespace UnityEngine
         public AnimationClip enableClip;
         // Played on SetTrigger(name) (not Unity API).
         public Dictionary<string, AnimationClip> triggerClips = new Dictionary<string, AnimationClip>();
-
-        public RuntimeAnimatorController()
-        {
-        }
-
-        public RuntimeAnimatorController(string name)
-        {
-            this.name = name;
-        }
     }
 
     public class AnimatorOverrideController : RuntimeAnimatorController
     {
-        public AnimatorOverrideController()
-        {
-        }
-
-        public AnimatorOverrideController(string name) : base(name)
-        {
-        }
     }
 
     public class AnimationClip : Object
@@ -181,15 +165,6 @@ namespace UnityEngine
         // Deactivates the animator's object when length has passed, as a clip's active key does.
         public bool deactivateAtEnd;
         public List<AnimationEvent> events = new List<AnimationEvent>();
-
-        public AnimationClip()
-        {
-        }
-
-        public AnimationClip(string name)
-        {
-            this.name = name;
-        }
     }
 
     public class AnimationEvent

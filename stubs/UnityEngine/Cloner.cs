@@ -14,21 +14,13 @@ namespace UnityEngine
         static readonly Assembly engine = typeof(Object).Assembly;
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays, bool hasPose, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original, bool hasPose, Vector3 position, Quaternion rotation)
         {
             if (!original)
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            if (!(original is GameObject) && !(original is Component))
-            {
-                Object asset = (Object)CopyObject(original, map, true);
-                asset.NewId();
-                asset.isDestroyed = false;
-                asset.name = original.name + "(Clone)";
-                return asset;
-            }
             GameObject source = original is Component oc ? oc.gameObject : (GameObject)original;
             List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
             List<GameObject> clones = new List<GameObject>();
@@ -37,10 +29,6 @@ namespace UnityEngine
             foreach (KeyValuePair<Component, Component> pair in pairs)
             {
                 CopyComponent(pair.Key, pair.Value, map);
-            }
-            if (parent != null)
-            {
-                root.transform.SetParent(parent, worldPositionStays);
             }
             if (hasPose)
             {

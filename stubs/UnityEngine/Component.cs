@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Component (a part of a GameObject) and Behaviour
 // (a component that can be enabled; OnEnable/OnDisable follow enabled).
-using System;
 
 namespace UnityEngine
 {
@@ -57,11 +56,6 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return owner.GetComponents<T>();
@@ -75,16 +69,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return owner.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            owner.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            owner.SendMessage(methodName, value);
         }
     }
 

@@ -127,7 +127,7 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
-        // Adds the components named by [RequireComponent] first; a RectTransform replaces the Transform.
+        // A RectTransform replaces the Transform.
         public Component AddComponent(Type componentType)
         {
             if (typeof(Transform).IsAssignableFrom(componentType))
@@ -137,16 +137,6 @@ namespace UnityEngine
                     ReplaceTransform();
                 }
                 return transformField;
-            }
-            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (t != null && GetComponent(t) == null)
-                    {
-                        AddComponent(t);
-                    }
-                }
             }
             Component c = CreateComponent(componentType);
             if (!underConstruction && !PlayerLoop.building && activeInHierarchy)
@@ -179,18 +169,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
         }
 
         public T[] GetComponents<T>()
@@ -236,16 +214,6 @@ namespace UnityEngine
             {
                 Collect(child.gameObject, includeInactive, list);
             }
-        }
-
-        public void SendMessage(string methodName)
-        {
-            PlayerLoop.SendMessage(this, methodName, null, false, true);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            PlayerLoop.SendMessage(this, methodName, value, true, true);
         }
 
         // An active object by name, or by path ("a/b", "/root/child") from the top of the hierarchy.

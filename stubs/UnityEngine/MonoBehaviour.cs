@@ -15,11 +15,6 @@ namespace UnityEngine
             PlayerLoop.AddInvoke(this, methodName, time);
         }
 
-        public bool IsInvoking()
-        {
-            return PlayerLoop.IsInvoking(this, null);
-        }
-
         public bool IsInvoking(string methodName)
         {
             return PlayerLoop.IsInvoking(this, methodName);

@@ -23,11 +23,6 @@ namespace UnityEngine
             return id;
         }
 
-        internal void NewId()
-        {
-            id = ++nextId;
-        }
-
         public override bool Equals(object other)
         {
             return base.Equals(other);
@@ -70,34 +65,19 @@ namespace UnityEngine
             return !IsNull(o);
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original, null, false, false, Vector3.zero, Quaternion.identity);
-        }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Cloner.Clone(original, null, false, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Clone(original, parent, false, false, Vector3.zero, Quaternion.identity);
+            return Cloner.Clone(original, true, position, rotation);
         }
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Clone(original, null, false, false, Vector3.zero, Quaternion.identity);
+            return (T)Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Cloner.Clone(original, null, false, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, false, false, Vector3.zero, Quaternion.identity);
+            return (T)Cloner.Clone(original, true, position, rotation);
         }
 
         public static void Destroy(Object obj)

@@ -48,7 +48,6 @@ namespace UnityEngine
                 hitInfo = new RaycastHit
                 {
                     point = p,
-                    normal = new Vector3((p.x - center.x) / r, (p.y - center.y) / r, (p.z - center.z) / r),
                     distance = t,
                     collider = c
                 };
@@ -184,7 +183,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
 

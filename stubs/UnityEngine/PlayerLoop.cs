@@ -458,26 +458,21 @@ namespace UnityEngine
             return m != null ? Call(mb, m, null) : null;
         }
 
-        // SendMessage: every behaviour of the object that has the method; with a value, a method of
-        // one parameter gets it and one of none is called without it.
-        internal static bool SendMessage(GameObject go, string name, object value, bool hasValue, bool requireReceiver)
+        // SendMessage: every behaviour of the object that has the method (no parameters).
+        internal static bool SendMessage(GameObject go, string name)
         {
             bool received = false;
             foreach (Component c in go.components.ToArray())
             {
                 if (c is MonoBehaviour mb && !mb.isDestroyed)
                 {
-                    MethodInfo m = hasValue ? (FindMethod(mb.GetType(), name, 1) ?? FindMethod(mb.GetType(), name, 0)) : FindMethod(mb.GetType(), name, 0);
+                    MethodInfo m = FindMethod(mb.GetType(), name, 0);
                     if (m != null)
                     {
                         received = true;
-                        Call(mb, m, m.GetParameters().Length == 1 ? new object[] { value } : null);
+                        Call(mb, m, null);
                     }
                 }
-            }
-            if (!received && requireReceiver)
-            {
-                Debug.LogError("SendMessage " + name + " has no receiver!");
             }
             return received;
         }
@@ -511,7 +506,7 @@ namespace UnityEngine
 
         internal static bool IsInvoking(MonoBehaviour target, string name)
         {
-            return invokes.Any(e => e.target == target && (name == null || e.name == name));
+            return invokes.Any(e => e.target == target && e.name == name);
         }
 
         internal static void CancelInvoke(MonoBehaviour target, string name)

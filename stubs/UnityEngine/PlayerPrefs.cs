@@ -30,7 +30,7 @@ namespace UnityEngine
             }
         }
 
-        // One line a key: its type (i, f or s), the key and the value, the last two escaped.
+        // One line a key: its type (i or s), the key and the value, the last two escaped.
         internal static void Reload()
         {
             values.Clear();
@@ -53,9 +53,6 @@ namespace UnityEngine
                     case "i":
                         values[key] = int.Parse(text, CultureInfo.InvariantCulture);
                         break;
-                    case "f":
-                        values[key] = float.Parse(text, CultureInfo.InvariantCulture);
-                        break;
                     default:
                         values[key] = text;
                         break;
@@ -68,7 +65,7 @@ namespace UnityEngine
             StringBuilder sb = new StringBuilder();
             foreach (KeyValuePair<string, object> kv in Values)
             {
-                string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
+                string type = kv.Value is int ? "i" : "s";
                 string text = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
                 sb.Append(type).Append('\t').Append(Uri.EscapeDataString(kv.Key)).Append('\t').Append(Uri.EscapeDataString(text)).Append('\n');
             }
@@ -91,22 +88,12 @@ namespace UnityEngine
             return Get(key, defaultValue);
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Get(key, defaultValue);
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return Get(key, defaultValue);
         }
 
         public static void SetInt(string key, int value)
-        {
-            Set(key, value);
-        }
-
-        public static void SetFloat(string key, float value)
         {
             Set(key, value);
         }

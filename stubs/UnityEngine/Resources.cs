@@ -18,11 +18,6 @@ namespace UnityEngine
             return registered.TryGetValue(path, out Object o) ? o : null;
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path) as T;
-        }
-
         internal static void Reset()
         {
             registered.Clear();

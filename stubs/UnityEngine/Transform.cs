@@ -16,7 +16,7 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentField; }
-            set { SetParent(value, true); }
+            set { SetParent(value); }
         }
 
         public int childCount
@@ -50,13 +50,8 @@ namespace UnityEngine
             return index;
         }
 
+        // Keeps the world position, rotation and scale.
         public void SetParent(Transform p)
-        {
-            SetParent(p, true);
-        }
-
-        // worldPositionStays keeps the world position, rotation and scale; otherwise the local ones.
-        public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == parentField)
             {
@@ -79,13 +74,10 @@ namespace UnityEngine
             {
                 Attach(p);
             }
-            if (worldPositionStays)
-            {
-                position = pos;
-                rotation = rot;
-                Vector3 ps = p != null ? p.lossyScale : new Vector3(1f, 1f, 1f);
-                localScaleField = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-            }
+            position = pos;
+            rotation = rot;
+            Vector3 ps = p != null ? p.lossyScale : new Vector3(1f, 1f, 1f);
+            localScaleField = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             if (wasActive != gameObject.activeInHierarchy)
             {
                 PlayerLoop.ActiveChanged(gameObject, !wasActive);
@@ -184,7 +176,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): AudioSource. No sound is played: Play and PlayOneShot
-// record each clip in `played` (the host and tests read it), with the volume it had.
+// record each clip in `played` (the host and tests read it).
 using System;
 using System.Collections.Generic;
 
@@ -11,8 +11,6 @@ namespace UnityEngine
 
         // Host-facing (not Unity API): every clip started on this source, in order.
         [NonSerialized] public readonly List<AudioClip> played = new List<AudioClip>();
-        // Host-facing (not Unity API): the volume of each entry of played (volume * volumeScale).
-        [NonSerialized] public readonly List<float> playedVolumes = new List<float>();
 
         public AudioClip clip { get; set; }
 
@@ -27,7 +25,7 @@ namespace UnityEngine
         {
             if (clip != null && CanPlay())
             {
-                Record(clip, 1f);
+                played.Add(clip);
             }
         }
 
@@ -37,14 +35,9 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip clip)
         {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
             if (clip != null && CanPlay())
             {
-                Record(clip, volumeScale);
+                played.Add(clip);
             }
         }
 
@@ -52,12 +45,6 @@ namespace UnityEngine
         private bool CanPlay()
         {
             return enabled && gameObject.activeInHierarchy;
-        }
-
-        private void Record(AudioClip started, float volumeScale)
-        {
-            played.Add(started);
-            playedVolumes.Add(volumeField * volumeScale);
         }
     }
 }

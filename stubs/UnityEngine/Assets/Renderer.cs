@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Renderer and its kinds MeshRenderer, SpriteRenderer and
-// TrailRenderer. Nothing is drawn; they hold enabled, their material and (sprites) sprite and colour.
+// TrailRenderer. Nothing is drawn; they hold enabled and their material.
 using System;
 
 namespace UnityEngine
@@ -47,8 +47,5 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
-
-        public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
     }
 }

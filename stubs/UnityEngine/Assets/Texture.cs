@@ -8,8 +8,7 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        RGB24 = 3,
-        RGBA32 = 4
+        RGB24 = 3
     }
 
     public class Texture : Object
@@ -27,11 +26,8 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            format = textureFormat;
             pixels = new Color32[width * height];
         }
-
-        public TextureFormat format { get; private set; }
 
         // Copies the screen area source to (destX, destY); nothing is drawn, so the screen is black.
         public void ReadPixels(Rect source, int destX, int destY)
@@ -54,13 +50,12 @@ namespace UnityEngine
         {
         }
 
-        // A PNG file: 8 bits per channel, RGB for RGB24, else RGBA.
+        // A PNG file: RGB, 8 bits per channel (the game's textures are RGB24).
         public byte[] EncodeToPNG()
         {
             int w = width;
             int h = height;
-            bool alpha = format != TextureFormat.RGB24;
-            int channels = alpha ? 4 : 3;
+            int channels = 3;
             MemoryStream raw = new MemoryStream();
             using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Optimal, true))
             {
@@ -75,10 +70,6 @@ namespace UnityEngine
                         row[i] = c.r;
                         row[i + 1] = c.g;
                         row[i + 2] = c.b;
-                        if (alpha)
-                        {
-                            row[i + 3] = c.a;
-                        }
                     }
                     z.Write(row, 0, row.Length);
                 }
@@ -90,7 +81,7 @@ namespace UnityEngine
             WriteBigEndian(header, 0, (uint)w);
             WriteBigEndian(header, 4, (uint)h);
             header[8] = 8;
-            header[9] = (byte)(alpha ? 6 : 2);
+            header[9] = 2;
             WriteChunk(png, "IHDR", header);
             WriteChunk(png, "IDAT", raw.ToArray());
             WriteChunk(png, "IEND", new byte[0]);

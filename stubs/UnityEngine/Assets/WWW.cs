@@ -17,7 +17,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             Task.Run(async () =>
             {
                 try
@@ -42,8 +41,6 @@ namespace UnityEngine
                 done = true;
             });
         }
-
-        public string url { get; private set; }
 
         public bool isDone
         {

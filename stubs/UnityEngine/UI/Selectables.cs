@@ -63,7 +63,7 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged = new ToggleEvent();
 
         // Setting a new value sends onValueChanged; in a group, turning one on turns the others off,
-        // and the last one on stays on unless the group allows none.
+        // and the last one on stays on.
         public bool isOn
         {
             get { return isOnValue; }
@@ -76,7 +76,7 @@ namespace UnityEngine.UI
                 isOnValue = value;
                 if (groupValue != null && IsActive())
                 {
-                    if (isOnValue || (!groupValue.AnyTogglesOn() && !groupValue.allowSwitchOff))
+                    if (isOnValue || !groupValue.AnyTogglesOn())
                     {
                         isOnValue = true;
                         groupValue.NotifyToggleOn(this);
@@ -133,8 +133,6 @@ namespace UnityEngine.UI
     public class ToggleGroup : UIBehaviour
     {
         [NonSerialized] private List<Toggle> toggles = new List<Toggle>();
-
-        public bool allowSwitchOff { get; set; }
 
         public bool AnyTogglesOn()
         {
