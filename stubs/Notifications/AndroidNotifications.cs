@@ -17,9 +17,6 @@ namespace Assets.SimpleAndroidNotifications
         public string Title;
         public string Message;
         public TimeSpan Delay;
-        public DateTime FireTime;
-        public bool Sound;
-        public NotificationIcon Icon;
     }
 
     public static class NotificationManager
@@ -35,10 +32,7 @@ namespace Assets.SimpleAndroidNotifications
                 Id = ++lastId,
                 Title = title,
                 Message = message,
-                Delay = delay,
-                FireTime = DateTime.Now + delay,
-                Sound = sound,
-                Icon = smallIcon
+                Delay = delay
             };
             Scheduled.Add(n);
             UnityEngine.Debug.Log("[Notifications] Android #" + n.Id + " scheduled in " + delay + ": " + title + ": " + message);

@@ -32,14 +32,12 @@ public class ISN_LocalNotification
     public int Id { get; private set; }
     public DateTime FireDate { get; private set; }
     public string Message { get; private set; }
-    public bool UseSound { get; private set; }
 
     public ISN_LocalNotification(DateTime time, string message, bool useSound = true)
     {
         Id = ++lastId;
         FireDate = time;
         Message = message;
-        UseSound = useSound;
     }
 
     public void Schedule()

@@ -7,8 +7,5 @@ namespace UnityEngine.Purchasing.Security
 {
     public class IAPSecurityException : Exception
     {
-        public IAPSecurityException(string message) : base(message)
-        {
-        }
     }
 }
