@@ -112,7 +112,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    f.SetValue(target, CopyValue(f.GetValue(source), map, engineType));
+                    f.SetValue(target, CopyValue(f.GetValue(source), map));
                 }
             }
         }
@@ -142,7 +142,7 @@ namespace UnityEngine
             return t.IsDefined(typeof(SerializableAttribute), false);
         }
 
-        static object CopyValue(object value, Dictionary<object, object> map, bool engineRule)
+        static object CopyValue(object value, Dictionary<object, object> map)
         {
             if (value == null)
             {
@@ -167,7 +167,7 @@ namespace UnityEngine
                 map[value] = copy;
                 for (int i = 0; i < array.Length; i++)
                 {
-                    copy.SetValue(CopyValue(array.GetValue(i), map, engineRule), i);
+                    copy.SetValue(CopyValue(array.GetValue(i), map), i);
                 }
                 return copy;
             }
@@ -191,7 +191,7 @@ namespace UnityEngine
                 map[value] = copy;
                 foreach (object item in list)
                 {
-                    copy.Add(CopyValue(item, map, engineRule));
+                    copy.Add(CopyValue(item, map));
                 }
                 return copy;
             }
@@ -201,20 +201,20 @@ namespace UnityEngine
                 map[value] = copy;
                 foreach (DictionaryEntry e in dict)
                 {
-                    copy[e.Key] = CopyValue(e.Value, map, engineRule);
+                    copy[e.Key] = CopyValue(e.Value, map);
                 }
                 return copy;
             }
             if (t.Assembly == engine || (IsSerializable(t, false) && t.Assembly != typeof(object).Assembly))
             {
-                return CopyObject(value, map, engineRule);
+                return CopyObject(value, map);
             }
             return value;
         }
 
         // A new instance of the value's class (its constructor runs when it has one without
         // parameters) with the fields copied.
-        static object CopyObject(object value, Dictionary<object, object> map, bool engineRule)
+        static object CopyObject(object value, Dictionary<object, object> map)
         {
             Type t = value.GetType();
             object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
