@@ -31,7 +31,7 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 p = transform.position;
-            Vector3 d = Transform.Rotate(Transform.Inverse(transform.rotation), new Vector3(position.x - p.x, position.y - p.y, position.z - p.z));
+            Vector3 d = Transform.Inverse(transform.rotation) * new Vector3(position.x - p.x, position.y - p.y, position.z - p.z);
             float aspect = (float)Screen.width / Screen.height;
             float halfHeight = orthographic ? orthographicSize : d.z * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
             if (halfHeight == 0f)

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Transform (parent and children, local pose, world pose
 // composed from the parents) and RectTransform (the UI rectangle: sizeDelta, anchoredPosition, rect).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -152,7 +151,7 @@ namespace UnityEngine
         public Quaternion localRotation
         {
             get { return localRotationField; }
-            set { localRotationField = Normalize(value); }
+            set { localRotationField = Quaternion.Normalized(value); }
         }
 
         public Vector3 localScale
@@ -169,8 +168,8 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get { return parentField != null ? Mul(parentField.rotation, localRotationField) : localRotationField; }
-            set { localRotationField = Normalize(parentField != null ? Mul(Inverse(parentField.rotation), value) : value); }
+            get { return parentField != null ? parentField.rotation * localRotationField : localRotationField; }
+            set { localRotationField = Quaternion.Normalized(parentField != null ? Inverse(parentField.rotation) * value : value); }
         }
 
         public Vector3 eulerAngles
@@ -189,7 +188,7 @@ namespace UnityEngine
 
         public Vector3 forward
         {
-            get { return Rotate(rotation, new Vector3(0f, 0f, 1f)); }
+            get { return rotation * new Vector3(0f, 0f, 1f); }
         }
 
         public void LookAt(Transform target)
@@ -206,7 +205,7 @@ namespace UnityEngine
         // Local point to world: scale, rotate and move by each transform up the chain.
         internal Vector3 TransformPoint(Vector3 p)
         {
-            Vector3 r = Rotate(localRotationField, Scale(localScaleField, p));
+            Vector3 r = localRotationField * Scale(localScaleField, p);
             Vector3 local = new Vector3(r.x + localPositionField.x, r.y + localPositionField.y, r.z + localPositionField.z);
             return parentField != null ? parentField.TransformPoint(local) : local;
         }
@@ -215,7 +214,7 @@ namespace UnityEngine
         {
             Vector3 inParent = parentField != null ? parentField.InverseTransformPoint(p) : p;
             Vector3 d = new Vector3(inParent.x - localPositionField.x, inParent.y - localPositionField.y, inParent.z - localPositionField.z);
-            Vector3 r = Rotate(Inverse(localRotationField), d);
+            Vector3 r = Inverse(localRotationField) * d;
             return new Vector3(Div(r.x, localScaleField.x), Div(r.y, localScaleField.y), Div(r.z, localScaleField.z));
         }
 
@@ -229,37 +228,10 @@ namespace UnityEngine
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         }
 
-        internal static Quaternion Mul(Quaternion a, Quaternion b)
-        {
-            return new Quaternion(
-                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-        }
-
         internal static Quaternion Inverse(Quaternion q)
         {
             float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
             return n == 0f ? Quaternion.identity : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-        }
-
-        static Quaternion Normalize(Quaternion q)
-        {
-            float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-            return n == 0f ? Quaternion.identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
-        }
-
-        // v rotated by q: v + 2w(u x v) + 2u x (u x v), u the vector part of q.
-        internal static Vector3 Rotate(Quaternion q, Vector3 v)
-        {
-            float tx = 2f * (q.y * v.z - q.z * v.y);
-            float ty = 2f * (q.z * v.x - q.x * v.z);
-            float tz = 2f * (q.x * v.y - q.y * v.x);
-            return new Vector3(
-                v.x + q.w * tx + (q.y * tz - q.z * ty),
-                v.y + q.w * ty + (q.z * tx - q.x * tz),
-                v.z + q.w * tz + (q.x * ty - q.y * tx));
         }
     }
 

@@ -174,7 +174,7 @@ namespace UnityEngine
             return Normalized(q);
         }
 
-        private static Quaternion Normalized(Quaternion q)
+        internal static Quaternion Normalized(Quaternion q)
         {
             float m = Mathf.Sqrt(Dot(q, q));
             return m < 1e-12f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
