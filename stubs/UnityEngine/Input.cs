@@ -10,8 +10,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
         static Touch[] frameTouches = new Touch[0];
         static HashSet<KeyCode> frameKeys = new HashSet<KeyCode>();
-        static Vector3 pendingMouse;
-        static bool mouseMoved;
 
         public static int touchCount
         {
@@ -37,8 +35,6 @@ namespace UnityEngine
             t.position = position;
             t.phase = TouchPhase.Began;
             pendingTouches.Add(t);
-            pendingMouse = new Vector3(position.x, position.y, 0f);
-            mouseMoved = true;
         }
 
         // The key goes down in the next frame.
@@ -47,16 +43,17 @@ namespace UnityEngine
             pendingKeys.Add(key);
         }
 
+        // The mouse stays where the last tap was.
         internal static void BeginFrame()
         {
             frameTouches = pendingTouches.ToArray();
             pendingTouches.Clear();
             frameKeys = new HashSet<KeyCode>(pendingKeys);
             pendingKeys.Clear();
-            if (mouseMoved)
+            if (frameTouches.Length > 0)
             {
-                mousePosition = pendingMouse;
-                mouseMoved = false;
+                Vector2 p = frameTouches[frameTouches.Length - 1].position;
+                mousePosition = new Vector3(p.x, p.y, 0f);
             }
         }
 
@@ -71,7 +68,6 @@ namespace UnityEngine
             pendingTouches.Clear();
             pendingKeys.Clear();
             EndFrame();
-            mouseMoved = false;
             mousePosition = new Vector3(0f, 0f, 0f);
         }
     }
