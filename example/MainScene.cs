@@ -45,13 +45,12 @@ public class MainScene
     public Notice notice;
     public AudioManager audio;
     public GPGSManager gpgs;
-    public AdManager ad;
     public VideoScript video;
     public OfferwallScript offerwall;
     public Purchaser purchaser;
     public Chaser chaser;
     public Camera cam;
-    public GameObject prefabs, camTarget, canvas;
+    public GameObject camTarget, canvas;
 
     Transform P, trunkRoot;
     BgParticleManager bgPm;
@@ -69,7 +68,7 @@ public class MainScene
 
     void BuildAll()
     {
-        prefabs = Obj(null, "Prefabs");
+        GameObject prefabs = Obj(null, "Prefabs");
         prefabs.SetActive(false);
         P = prefabs.transform;
         Resources.Register("Prefabs/ObjectPool", Obj(P, "ObjectPool", typeof(ObjectPool)));
@@ -243,7 +242,7 @@ public class MainScene
         Obj(null, "TimeManager").AddComponent<TimeManager>().giftIntervalBySeconds = 6 * 60 * 60;
         gpgs = Obj(null, "GPGSManager").AddComponent<GPGSManager>();
         GameObject adGo = Obj(null, "AdManager", typeof(InterstitialScript));
-        ad = adGo.AddComponent<AdManager>();
+        adGo.AddComponent<AdManager>();
         video = adGo.AddComponent<VideoScript>();
         offerwall = adGo.AddComponent<OfferwallScript>();
         Obj(null, "LocalPushManager", typeof(LocalPushManager));
@@ -711,13 +710,12 @@ public class MainScene
 
     static AnimationClip Clip(float length, bool deactivateAtEnd)
     {
-        return new AnimationClip { length = length, deactivateAtEnd = deactivateAtEnd, events = new List<AnimationEvent>() };
+        return new AnimationClip { length = length, deactivateAtEnd = deactivateAtEnd };
     }
 
     static RuntimeAnimatorController Controller(string name, AnimationClip onEnable, string trigger, AnimationClip triggerClip)
     {
         RuntimeAnimatorController c = new RuntimeAnimatorController { name = name, enableClip = onEnable };
-        c.triggerClips = new Dictionary<string, AnimationClip>();
         if (trigger != null)
         {
             c.triggerClips[trigger] = triggerClip;
