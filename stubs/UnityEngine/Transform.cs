@@ -172,11 +172,6 @@ namespace UnityEngine
             set { localRotationField = Quaternion.Normalized(parentField != null ? Inverse(parentField.rotation) * value : value); }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-        }
-
         public Vector3 lossyScale
         {
             get

@@ -28,13 +28,6 @@ namespace UnityEngine
             colors[name] = value;
         }
 
-        // An unset colour reads as clear (0, 0, 0, 0).
-        public Color GetColor(string name)
-        {
-            Color c;
-            return colors.TryGetValue(name, out c) ? c : new Color(0f, 0f, 0f, 0f);
-        }
-
         public void SetVector(string name, Vector4 value)
         {
             vectors[name] = value;

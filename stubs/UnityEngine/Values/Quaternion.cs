@@ -199,10 +199,6 @@ namespace UnityEngine
             return v + t * q.w + Vector3.Cross(qv, t);
         }
 
-        // Same rotation (within float error), as the engine compares.
-        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 1f - 1e-6f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
         public bool Equals(Quaternion other)
         {
             return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
