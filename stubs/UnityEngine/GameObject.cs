@@ -216,25 +216,12 @@ namespace UnityEngine
             }
         }
 
-        // An active object by name, or by path ("a/b", "/root/child") from the top of the hierarchy.
+        // The first active object with this name (the game and the host look up plain names only).
         public static GameObject Find(string name)
         {
-            bool fromRoot = name.StartsWith("/");
-            string[] parts = name.Trim('/').Split('/');
             foreach (GameObject go in PlayerLoop.objects)
             {
-                if (go.isDestroyed || go.name != parts[parts.Length - 1] || !go.activeInHierarchy)
-                {
-                    continue;
-                }
-                Transform t = go.transformField;
-                bool match = true;
-                for (int i = parts.Length - 2; i >= 0 && match; i--)
-                {
-                    t = t.parentField;
-                    match = t != null && t.gameObject.name == parts[i];
-                }
-                if (match && (!fromRoot || t.parentField == null))
+                if (!go.isDestroyed && go.name == name && go.activeInHierarchy)
                 {
                     return go;
                 }
