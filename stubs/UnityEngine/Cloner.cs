@@ -195,16 +195,6 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (value is IDictionary dict && t.GetConstructor(Type.EmptyTypes) != null)
-            {
-                IDictionary copy = (IDictionary)Activator.CreateInstance(t);
-                map[value] = copy;
-                foreach (DictionaryEntry e in dict)
-                {
-                    copy[e.Key] = CopyValue(e.Value, map);
-                }
-                return copy;
-            }
             if (t.Assembly == engine || (IsSerializable(t, false) && t.Assembly != typeof(object).Assembly))
             {
                 return CopyObject(value, map);
