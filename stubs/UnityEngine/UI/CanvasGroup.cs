@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): CanvasGroup, the alpha and input switches of a UI subtree;
+// Stand-in for the Unity engine (UnityEngine): CanvasGroup, the input switches of a UI subtree;
 // Selectable.IsInteractable honours interactable.
 namespace UnityEngine
 {
