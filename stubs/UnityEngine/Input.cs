@@ -82,8 +82,6 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Stationary,
-        Ended,
         Canceled
     }
 
