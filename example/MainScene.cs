@@ -112,6 +112,7 @@ public class MainScene
         camGo.tag = "MainCamera";
         camGo.transform.localPosition = new Vector3(0f, 4f, -12f);
         cam = camGo.GetComponent<Camera>();
+        cam.orthographic = true;
         cam.orthographicSize = 6f;
 
         // The marker rides 3.5 ahead of the bud and 0.5 above it, on the targets' ring and height.
