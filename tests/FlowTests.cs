@@ -116,6 +116,7 @@ public class FlowTests
         Assert.True(s.ui.cllcPanel.activeSelf);
         Assert.Equal("Sparrow on a Branch", s.ui.cllcNameTxt.text);
         Assert.True(s.ui.cllcNewTxt.enabled);
+        Assert.Equal("\"Tree has a visitor!\"", s.ui.lvNoticeText.text);
         Assert.True(s.gm.collCollect[8]);
         GameObject bird = Spawned(s);
         Assert.Equal("Cllc301(Clone)", bird.name);
@@ -132,6 +133,7 @@ public class FlowTests
         s.cllcm.CheckCollecting(25);
         Assert.True(s.ui.cllcPanel.activeSelf);
         Assert.False(s.ui.cllcNewTxt.enabled);
+        Assert.Equal("\"Tree has a visitor!\" \n (revisit +♦)", s.ui.lvNoticeText.text);
         Assert.Equal(gems + 1, s.gm.gem);
     }
 

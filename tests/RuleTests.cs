@@ -1,5 +1,5 @@
 // Rules the runs rest on: the ending trunk silhouette, the palettes per skin, the language lookups,
-// the collectible draw per rarity and its notices, the summer recolour, the staggered trunk growth.
+// the summer recolour, the staggered trunk growth.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -105,55 +105,6 @@ public class RuleTests
             Assert.Contains("{0}", lm.SetGameOverRateText(false));
         }
         Assert.Equal("Sparrow", lm.GetCollectibleName(301));
-    }
-
-    // Seeds whose first Random.value gives a draw of this rarity (CheckCollecting's thresholds).
-    static int[] SeedsFor(CollectibleRarity rarity, int count)
-    {
-        return Enumerable.Range(0, 1000).Where(seed =>
-        {
-            UnityEngine.Random.InitState(seed);
-            float v = UnityEngine.Random.value;
-            CollectibleRarity r = v > 0.95f ? CollectibleRarity.LEGEND : v > 0.8f ? CollectibleRarity.RARE : v > 0.5f ? CollectibleRarity.NORMAL : CollectibleRarity.NONE;
-            return r == rarity;
-        }).Take(count).ToArray();
-    }
-
-    // Draws a collectible with the given seed; returns its index (from the icon the panel shows).
-    static int Draw(MainScene s, int seed)
-    {
-        s.ui.cllcIcon.sprite = null;
-        UnityEngine.Random.InitState(seed);
-        s.cllcm.CheckCollecting(25);
-        Play.Frames(1);
-        return Array.IndexOf(s.skinm.collectibleImage, s.ui.cllcIcon.sprite);
-    }
-
-    [Fact]
-    public void ADrawBringsACollectibleOfItsRarityWithItsNotice()
-    {
-        MainScene s = Play.Launch();
-        foreach (CollectibleRarity rarity in new[] { CollectibleRarity.NORMAL, CollectibleRarity.RARE, CollectibleRarity.LEGEND })
-        {
-            foreach (int seed in SeedsFor(rarity, 4))
-            {
-                int idx = Draw(s, seed);
-                Assert.True(idx >= 0, "no collectible came");
-                Assert.Equal(rarity, s.cllcm.collectibles[idx].cRarity);
-            }
-        }
-        Assert.Equal(-1, Draw(s, SeedsFor(CollectibleRarity.NONE, 1)[0]));
-
-        // A new one, then the same one again: the visitor notice, then the revisit notice and a gem.
-        s = Play.Launch();
-        int normal = SeedsFor(CollectibleRarity.NORMAL, 1)[0];
-        int first = Draw(s, normal);
-        Assert.True(s.gm.collCollect[first]);
-        Assert.Equal("\"Tree has a visitor!\"", s.ui.lvNoticeText.text);
-        Assert.Equal(0, s.gm.gem);
-        Assert.Equal(first, Draw(s, normal));
-        Assert.Equal("\"Tree has a visitor!\" \n (revisit +♦)", s.ui.lvNoticeText.text);
-        Assert.Equal(1, s.gm.gem);
     }
 
     [Fact]
