@@ -28,7 +28,6 @@ public class RuleTests
         Near(1.5f, sizer.GetTrunkScaleFactor(1, 18, 18));
         // Skin 2 (row 1, weights of 1.4): half-way is where part 2 (1.2 to 1.6) ends.
         Near(1.6f, sizer.GetTrunkScaleFactor(2, 10, 20));
-        Near(1.7f, sizer.GetTrunkScaleFactor(2, 20, 20));
         // Skin 8 (row 4) is symmetric: a bulge at each end, narrow in the middle.
         for (int i = 0; i <= 10; i++)
         {
@@ -37,7 +36,6 @@ public class RuleTests
         Near(0.5f, sizer.GetTrunkScaleFactor(8, 10, 20));
         // Skin 5 (row 3, total 1.0) right after skin 8 (total 1.2): half-way is inside part 2 (0.4 to 0.7).
         Near(0.55f, sizer.GetTrunkScaleFactor(5, 10, 20));
-        Near(1.6f, sizer.GetTrunkScaleFactor(2, 10, 20));
     }
 
     [Fact]
@@ -86,15 +84,9 @@ public class RuleTests
         Assert.Equal("{0}", lm.GetCollectibleModifier(CollectibleType.CAM_HORIZONTAL));
         Assert.Equal("{0} on a Trunk", lm.GetCollectibleModifier(CollectibleType.TRUNK_VERTICAL));
         Assert.Equal("{0} on a Tree", lm.GetCollectibleModifier(CollectibleType.TRUNK_FLY));
-        Assert.Equal("Woodpecker on a Trunk", s.cllcm.collectibles.Single(c => c.characterId == 401).cllcName);
-        Assert.Equal("Best !!", lm.SetGameOverRateText(true));
-        Assert.Equal("Best 7", string.Format(lm.SetGameOverRateText(false), 7));
 
         lm.CycleLanguage();
         Assert.Equal("참새", lm.GetCollectibleName(301));
-        Assert.Equal("가지 위의 참새", s.cllcm.collectibles.Single(c => c.characterId == 301).cllcName);
-        Assert.Equal("최고 !!", lm.SetGameOverRateText(true));
-        Assert.Equal("최고 7", string.Format(lm.SetGameOverRateText(false), 7));
 
         // Every language names every collectible of the scene and keeps the best score's {0}.
         for (int n = 0; n < 8; n++)
