@@ -172,6 +172,7 @@ public class FlowTests
         FailedRun(s);
         Play.Click("RetryButton");
         Assert.Equal(1, s.gm.selectTrunkSkin);
+        Assert.False(s.gm.trunkCollect[trial]);
         Assert.False(s.gm.isInFreeTrySkin);
     }
 

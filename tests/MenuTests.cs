@@ -443,45 +443,6 @@ public class MenuTests
         Assert.Contains("Text: GPGS Error", s.Texts());
     }
 
-    [Fact]
-    public void FreeSkinAndPackageNoticesShowWhatWasGiven()
-    {
-        MainScene s = Play.Launch();
-        for (int i = 0; i < 4; i++)
-        {
-            Assert.True(FailRun(s));
-            Play.Click("RetryButton");
-            Play.Wait(1f);
-        }
-        Assert.True(s.ui.freeSkinGO.activeSelf);
-        int skin = s.ui.tempSelectedSkinIdx;
-        Play.Click("TryFreeButton");
-        Assert.True(s.notice.FreeSkinPanel.activeSelf);
-        Assert.Equal(s.lm.GetSkinName(SkinType.TRUNK, skin), MainScene.FindActive("FreeSkinPanel/back/Body/Desc").GetComponent<UnityEngine.UI.Text>().text);
-
-        for (int i = 0; i < 2; i++)
-        {
-            Assert.True(FailRun(s));
-            Play.Click("RetryButton");
-            Play.Wait(1f);
-        }
-        Assert.True(s.ui.packageAD.gameObject.activeSelf);
-        try
-        {
-            UnityEngine.Purchasing.StandInStore.Approve("SpinTree.StarterPack");
-            Play.Frames(1);
-            Assert.True(s.notice.PackagePanel.activeSelf);
-            Assert.Contains("Title: Purchase Done!", s.Texts());
-            Assert.Contains("Desc: Spring", s.Texts());
-            Assert.Contains("Desc: Rose", s.Texts());
-        }
-        finally
-        {
-            // The approved receipt lives in Purchaser's static store: the next scene starts its own.
-            typeof(Purchaser).GetField("m_StoreController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        }
-    }
-
     // ---- job 22: sign-in ----
 
     [Fact]

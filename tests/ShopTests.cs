@@ -226,7 +226,7 @@ public class ShopTests
             Assert.False(s.ui.packageAD.gameObject.activeSelf);
             Assert.True(s.notice.PackagePanel.activeSelf);
             string[] items = s.notice.PackagePanel.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).ToArray();
-            Assert.Equal(new[] { "Spring", "Summer", "Fall", "Winter", "Rose" }, items.Where(t => t.Length > 0).Skip(1));
+            Assert.Equal(new[] { "Purchase Done!", "Spring", "Summer", "Fall", "Winter", "Rose" }, items.Where(t => t.Length > 0));
 
             StandInStore.Approve("SpinTree.Butterfly");
             Assert.True(s.gm.trunkCollect[6]);
@@ -313,13 +313,8 @@ public class ShopTests
         Play.Click("TryFreeButton");
         Assert.Equal(offered, s.gm.selectTrunkSkin);
         Assert.False(s.ui.freeSkinGO.activeSelf);
-        Assert.True(s.notice.FreeSkinPanel.activeSelf);
+        Assert.Equal(s.lm.GetSkinName(SkinType.TRUNK, offered), MainScene.FindActive("FreeSkinPanel/back/Body/Desc").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal(DateTime.Now.DayOfYear, PlayerPrefs.GetInt("TodayFreeSkin_Day"));
-        Run();
-        Assert.Equal(offered, s.gm.selectTrunkSkin);
-        Retry();
-        Assert.Equal(1, s.gm.selectTrunkSkin);
-        Assert.False(s.gm.trunkCollect[offered]);
     }
 
     [Fact]
