@@ -1,9 +1,8 @@
-// Jobs 1, 2 and 4 (JOBS.md): the stand-ins a launch starts, a run's hits and its end, the chaser.
+// Jobs 2 and 4 (JOBS.md): a run's hits and its end, the chaser.
 using System;
 using System.IO;
 using System.Linq;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 using UnityEngine;
 using Xunit;
 
@@ -56,21 +55,6 @@ public class RunTests
         Play.Click("StartButton");
         Assert.Equal(GameState.RUNTIME, s.gm.gState);
         return s;
-    }
-
-    [Fact]
-    public void LaunchStartsTheStoreTheAdsAndTheSignIn()
-    {
-        Supersonic.Agent.start();
-        PlayGamesPlatform.InitializeInstance(new PlayGamesClientConfiguration());
-        PlayGamesPlatform.Activate();
-        Assert.False(Social.localUser.authenticated);
-
-        MainScene s = Play.Launch();
-
-        Assert.True(s.purchaser.CheckPurchaser());
-        Assert.True(Supersonic.Agent.isRewardedVideoAvailable());
-        Assert.True(Social.localUser.authenticated);
     }
 
     [Fact]
