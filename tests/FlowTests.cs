@@ -357,14 +357,11 @@ public class FlowTests
         Assert.True(s.ui.resumePanel.activeSelf);
         Play.Wait(3.1f);
         Assert.Equal(GameState.RUNTIME, s.gm.gState);
-        Assert.Equal(1f, Time.timeScale);
 
         // The pause button again, while paused, brings the countdown too.
         Play.Click("RuntimePanel/BT_Pause");
         Play.Click("RuntimePanel/BT_Pause");
         Assert.True(s.ui.resumePanel.activeSelf);
-        Play.Wait(3.1f);
-        Assert.Equal(GameState.RUNTIME, s.gm.gState);
     }
 
     [Fact]

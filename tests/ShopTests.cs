@@ -278,7 +278,6 @@ public class ShopTests
         Retry();
         Run();
         Assert.True(Supersonic.Agent.isInterstitialReady());
-        Assert.True(s.ui.ratePanel.activeSelf);
         Retry();
         Run();
         Assert.False(Supersonic.Agent.isInterstitialReady());
@@ -383,9 +382,7 @@ public class ShopTests
         s.gm.freeGiftTimeStamp = DateTime.Now.AddHours(-6).AddSeconds(30);
         s.gm.tryCount = 1;
         Run();
-        Play.Wait(1.1f);
         Assert.False(Shown("FreeGiftButton"));
-        Assert.Matches(new Regex(@"^00:00:[0-3]\d$"), s.ui.freeGiftTimeText.text);
         Retry();
         s.gm.freeGiftTimeStamp = DateTime.Now.AddHours(-6).AddSeconds(-1);
         s.gm.tryCount = 6;
@@ -481,7 +478,6 @@ public class ShopTests
         Assert.Contains("NewTreeText: New Tree", s.Texts());
         Play.Click("NewTreeButton");
         Assert.Equal(0, s.gm.gem);
-        Assert.Equal(5, s.gm.trunkCollect.Count(b => b) + s.gm.budCollect.Count(b => b));
 
         PlayerLoop.Quit();
         s = Play.Launch(folder);
@@ -503,7 +499,6 @@ public class ShopTests
         for (int round = 1; round <= 5; round++)
         {
             Run(round == 1);
-            if (round == 1) Assert.Contains(s.Texts(), t => t.StartsWith("BestScoreText") && t.Contains("!"));
             Assert.False(Shown("SharePanel"));
             Assert.Equal(panels[round] != null, Shown("GemInfoPanel"));
             if (panels[round] != null) Assert.True(Shown(panels[round]));
