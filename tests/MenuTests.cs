@@ -98,11 +98,6 @@ public class MenuTests
         return w.ToString();
     }
 
-    static bool Active(string path)
-    {
-        return MainScene.FindActive(path) != null;
-    }
-
     // ---- job 15: language ----
 
     [Fact]
@@ -211,11 +206,11 @@ public class MenuTests
         {
             Assert.True(MainScene.Click(app + "ShareButton"));
             Assert.False(s.gm.capturePanel.activeSelf);
-            Assert.False(Active("GemPanel"));
+            Assert.False(Play.Shown("GemPanel"));
             Assert.True(s.ui.watermark.activeSelf);
             Play.Frames(2);
             Assert.True(s.gm.capturePanel.activeSelf);
-            Assert.True(Active("GemPanel"));
+            Assert.True(Play.Shown("GemPanel"));
             Assert.False(s.ui.watermark.activeSelf);
         }
         Assert.Equal(new[] { "facebook", "twitter", "instagram" }, ShareSheet.Requests.Select(r => r.App));
@@ -404,8 +399,8 @@ public class MenuTests
         Play.Click("Collectible3");
         Assert.True(s.notice.HintPanel.activeSelf);
         Assert.Contains("Text: Hint !!", s.Texts());
-        Assert.True(Active("HintPanel/Image/TrunkTerm"));
-        Assert.False(Active("HintPanel/Image/BudTerm"));
+        Assert.True(Play.Shown("HintPanel/Image/TrunkTerm"));
+        Assert.False(Play.Shown("HintPanel/Image/BudTerm"));
         Assert.Equal("Spring", MainScene.FindActive("HintPanel/Image/TrunkTerm/Text").GetComponent<UnityEngine.UI.Text>().text);
     }
 
@@ -423,7 +418,7 @@ public class MenuTests
         Assert.Equal(" ~ ", Level(0));
         Assert.Equal("50 ~ ", Level(1));
         Assert.Equal(" ~ 50", Level(4));
-        Assert.False(Level(7) != " ~ " || !Active("HintPanel/Image/BudTerm") || Active("HintPanel/Image/TrunkTerm"));
+        Assert.False(Level(7) != " ~ " || !Play.Shown("HintPanel/Image/BudTerm") || Play.Shown("HintPanel/Image/TrunkTerm"));
 
         Play.Click("TreeToggle");
         Play.Click("TrunkSkin5/Button/InGamePrice");

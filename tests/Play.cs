@@ -1,6 +1,7 @@
 // Drives MainScene as the host does: a fresh persistent-data folder, the scene, frames of 1/60 s.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -44,5 +45,17 @@ public static class Play
     {
         Assert.True(MainScene.Click(path), "nothing to click: " + path);
         Frames(1);
+    }
+
+    public static bool Shown(string path)
+    {
+        return MainScene.FindActive(path) != null;
+    }
+
+    // Forgets Purchaser's static store: the next scene starts one of its own (as at a process start),
+    // without an earlier test's receipts.
+    public static void ForgetStore()
+    {
+        typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 }

@@ -1,7 +1,6 @@
 // Jobs 8 to 14: skins with gems, store purchases, ads, free gift, first gift, package offer, end reward panel.
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -9,22 +8,11 @@ using Xunit;
 
 public class ShopTests
 {
-    // A scene whose Purchaser initializes a store of its own (as at a process start): no receipts
-    // from an earlier test, and approvals go to this scene.
+    // A scene whose Purchaser initializes a store of its own: approvals go to this scene.
     static MainScene Fresh(string folder = null)
     {
-        ForgetStore();
+        Play.ForgetStore();
         return Play.Launch(folder);
-    }
-
-    static void ForgetStore()
-    {
-        typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
-
-    static bool Shown(string path)
-    {
-        return MainScene.FindActive(path) != null;
     }
 
     static float MarkerToTarget()
@@ -97,14 +85,14 @@ public class ShopTests
         s.gm.gem = 250;
         Play.Click("SkinButton");
         Assert.Contains("SkinCountText: 2/21", s.Texts());
-        Assert.True(Shown("TrunkSkin5/Button"));
-        Assert.False(Shown("TrunkSkin1/Button"));
+        Assert.True(Play.Shown("TrunkSkin5/Button"));
+        Assert.False(Play.Shown("TrunkSkin1/Button"));
 
         Play.Click("TrunkSkin5/Button/InGamePrice");
         Assert.Equal(150, s.gm.gem);
         Assert.Contains("ResultText: Winter", s.Texts());
         Assert.Contains("SkinCountText: 3/21", s.Texts());
-        Assert.False(Shown("TrunkSkin5/Button"));
+        Assert.False(Play.Shown("TrunkSkin5/Button"));
 
         Play.Click("TrunkSkin1");
         Play.Click("ConfirmSkinButton");
@@ -147,7 +135,7 @@ public class ShopTests
         s.gm.trunkCollect[1] = false;
         s.gm.gem = 19 * 100;
         Run();
-        Assert.True(Shown("NewTreeButton"));
+        Assert.True(Play.Shown("NewTreeButton"));
         for (int i = 0; i < 19; i++)
         {
             Play.Click("NewTreeButton");
@@ -185,14 +173,14 @@ public class ShopTests
     {
         MainScene s = Fresh();
         Play.Click("NoAdButton");
-        Assert.True(Shown("NoAdButton"));
+        Assert.True(Play.Shown("NoAdButton"));
         Assert.False(s.gm.noAdPurchased);
         Play.Click("SkinButton");
         Assert.Equal("", Price("TrunkSkin5"));
         Play.Click("TrunkSkin5/Button/Panel");
         Assert.False(s.gm.trunkCollect[5]);
 
-        ForgetStore();
+        Play.ForgetStore();
         Play.Click("BudToggle");
         Assert.Equal("offline", Price("BudSkin3"));
     }
@@ -206,7 +194,7 @@ public class ShopTests
         {
             StandInStore.Approve("SpinTree.RemoveAds");
             Assert.True(s.gm.noAdPurchased);
-            Assert.False(Shown("NoAdButton"));
+            Assert.False(Play.Shown("NoAdButton"));
             // A relaunch with the same store, which keeps the receipt as a real store does.
             s = Play.Launch(folder);
             Assert.True(s.gm.noAdPurchased);
@@ -222,7 +210,7 @@ public class ShopTests
             Assert.True(new[] { 2, 3, 4, 5 }.All(i => s.gm.trunkCollect[i]));
             Assert.True(s.gm.budCollect[3]);
             Assert.True(s.gm.noAdPurchased);
-            Assert.False(Shown("NoAdButton"));
+            Assert.False(Play.Shown("NoAdButton"));
             Assert.False(s.ui.packageAD.gameObject.activeSelf);
             Assert.True(s.notice.PackagePanel.activeSelf);
             string[] items = s.notice.PackagePanel.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).ToArray();
@@ -235,7 +223,7 @@ public class ShopTests
         }
         finally
         {
-            ForgetStore();
+            Play.ForgetStore();
         }
     }
 
@@ -293,7 +281,7 @@ public class ShopTests
         }
         finally
         {
-            ForgetStore();
+            Play.ForgetStore();
         }
     }
 
@@ -358,7 +346,7 @@ public class ShopTests
         MainScene s = Fresh();
         s.gm.tryCount = 1;
         Run();
-        Assert.True(Shown("FreeGiftButton"));
+        Assert.True(Play.Shown("FreeGiftButton"));
         Play.Click("FreeGiftButton");
         Assert.Equal(10, s.gm.gem);
         Assert.True((DateTime.Now - s.gm.freeGiftTimeStamp).TotalSeconds < 5);
@@ -367,12 +355,12 @@ public class ShopTests
         s.gm.tryCount = 6;
         Run();
         Play.Wait(1.1f);
-        Assert.False(Shown("FreeGiftButton"));
+        Assert.False(Play.Shown("FreeGiftButton"));
         Assert.Matches(new Regex(@"^05:59:\d\d$"), s.ui.freeGiftTimeText.text);
 
         s.gm.freeGiftTimeStamp = DateTime.Now.AddHours(-6).AddSeconds(-2);
         Play.Wait(1.1f);
-        Assert.True(Shown("FreeGiftButton"));
+        Assert.True(Play.Shown("FreeGiftButton"));
     }
 
     [Fact]
@@ -382,12 +370,12 @@ public class ShopTests
         s.gm.freeGiftTimeStamp = DateTime.Now.AddHours(-6).AddSeconds(30);
         s.gm.tryCount = 1;
         Run();
-        Assert.False(Shown("FreeGiftButton"));
+        Assert.False(Play.Shown("FreeGiftButton"));
         Retry();
         s.gm.freeGiftTimeStamp = DateTime.Now.AddHours(-6).AddSeconds(-1);
         s.gm.tryCount = 6;
         Run();
-        Assert.True(Shown("FreeGiftButton"));
+        Assert.True(Play.Shown("FreeGiftButton"));
     }
 
     [Fact]
@@ -398,20 +386,20 @@ public class ShopTests
         s.gm.tryCount = 3;
         Run();
         Retry();
-        Assert.False(Shown("StartBoostPanel"));
+        Assert.False(Play.Shown("StartBoostPanel"));
         Run();
         Retry();
         Play.Click("StartBoostPanel");
         Assert.Equal(100, s.gm.gem);
         Play.Frames(1);
-        Assert.False(Shown("StartBoostPanel"));
+        Assert.False(Play.Shown("StartBoostPanel"));
 
         s = Play.Launch(folder);
         Assert.Equal(100, s.gm.gem);
         s.gm.tryCount = 5;
         Run();
         Retry();
-        Assert.False(Shown("StartBoostPanel"));
+        Assert.False(Play.Shown("StartBoostPanel"));
     }
 
     [Fact]
@@ -421,9 +409,9 @@ public class ShopTests
         s.gm.tryCount = 5;
         Run();
         Retry();
-        Assert.True(Shown("PackageADPanel"));
+        Assert.True(Play.Shown("PackageADPanel"));
         Play.Click("PackageBuyButton");
-        Assert.True(Shown("PackageADPanel"));
+        Assert.True(Play.Shown("PackageADPanel"));
         Assert.False(s.gm.packageCollect[0] || s.gm.trunkCollect[2]);
         var items = s.ui.packageAD.GetComponentsInChildren<PackageElement>();
         Assert.Equal(6, items.Length);
@@ -432,7 +420,7 @@ public class ShopTests
         Play.Click("PackageCloseButton");
         Run();
         Retry();
-        Assert.False(Shown("PackageADPanel"));
+        Assert.False(Play.Shown("PackageADPanel"));
     }
 
     [Fact]
@@ -446,25 +434,25 @@ public class ShopTests
             s.gm.tryCount = 15;
             Run();
             Retry();
-            Assert.True(Shown("PackageADPanel"));
+            Assert.True(Play.Shown("PackageADPanel"));
             Play.Click("PackageCloseButton");
 
             StandInStore.Approve("SpinTree.RemoveAds");
             s.gm.tryCount = 5;
             Run();
             Retry();
-            Assert.False(Shown("PackageADPanel"));
+            Assert.False(Play.Shown("PackageADPanel"));
 
             s = Fresh();
             s.gm.packageCollect[0] = true;
             s.gm.tryCount = 5;
             Run();
             Retry();
-            Assert.False(Shown("PackageADPanel"));
+            Assert.False(Play.Shown("PackageADPanel"));
         }
         finally
         {
-            ForgetStore();
+            Play.ForgetStore();
         }
     }
 
@@ -483,12 +471,12 @@ public class ShopTests
         s = Play.Launch(folder);
         s.gm.isReserveShareCapture = false; // set by the load's skin setter: only the record counts
         Run(true);
-        Assert.True(Shown("SharePanel"));
+        Assert.True(Play.Shown("SharePanel"));
         Play.Frames(1);
         Assert.NotNull(s.ui.sharePanelScreenShotPreview.texture);
         Retry();
         Run();
-        Assert.False(Shown("SharePanel"));
+        Assert.False(Play.Shown("SharePanel"));
     }
 
     [Fact]
@@ -499,9 +487,9 @@ public class ShopTests
         for (int round = 1; round <= 5; round++)
         {
             Run(round == 1);
-            Assert.False(Shown("SharePanel"));
-            Assert.Equal(panels[round] != null, Shown("GemInfoPanel"));
-            if (panels[round] != null) Assert.True(Shown(panels[round]));
+            Assert.False(Play.Shown("SharePanel"));
+            Assert.Equal(panels[round] != null, Play.Shown("GemInfoPanel"));
+            if (panels[round] != null) Assert.True(Play.Shown(panels[round]));
             Assert.Equal(round == 3, s.ui.ratePanel.activeSelf);
             if (round == 4) Play.Click("SkinADBuyButton");
             Retry();
