@@ -10,69 +10,6 @@ public class FlowTests
 {
     // ---- helpers ----
 
-    // The live target: the highest active one (a hit one sinks out of sight below it).
-    static Energy Target(MainScene s)
-    {
-        return s.em.GetComponentsInChildren<Energy>().OrderByDescending(e => e.transform.position.y).FirstOrDefault();
-    }
-
-    static float Yaw(Vector3 v)
-    {
-        return (float)(Math.Atan2(v.x, v.z) * 180.0 / Math.PI);
-    }
-
-    static void Tap()
-    {
-        Input.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
-    }
-
-    // Taps one frame ahead of the marker pointing at the target (Bud turns before GameManager reads
-    // the tap), from the marker's turn over the last frame; returns after the tap's frame.
-    static void Hit(MainScene s, Action beforeTap = null)
-    {
-        float last = float.NaN;
-        for (int i = 0; i < 600; i++)
-        {
-            Energy e = Target(s);
-            Vector3 m = s.gm.marker.transform.position;
-            if (e != null && Mathf.Abs(m.y - e.transform.position.y) < 0.05f)
-            {
-                float d = Mathf.DeltaAngle(Yaw(e.transform.position), Yaw(m));
-                float turn = float.IsNaN(last) ? 0f : Mathf.DeltaAngle(last, Yaw(m));
-                last = Yaw(m);
-                if (turn != 0f && Mathf.Abs(d + turn) <= Mathf.Abs(turn) / 2f + 0.01f)
-                {
-                    beforeTap?.Invoke();
-                    Tap();
-                    Play.Frames(1);
-                    return;
-                }
-            }
-            Play.Frames(1);
-        }
-        throw new Exception("the marker never met the target at level " + s.gm.level);
-    }
-
-    // Taps while the marker points well away from the target (a hit one is gone after 0.3 s).
-    static void Miss(MainScene s)
-    {
-        Play.Wait(0.3f);
-        while (Math.Abs(Mathf.DeltaAngle(Yaw(Target(s).transform.position), Yaw(s.gm.marker.transform.position))) < 30f)
-        {
-            Play.Frames(1);
-        }
-        Tap();
-        Play.Frames(1);
-    }
-
-    static void FailedRun(MainScene s)
-    {
-        Play.Click("StartButton");
-        Miss(s);
-        Play.Wait(1.6f);
-        Assert.Equal(GameState.END, s.gm.gState);
-    }
-
     // Seeds Random so that its next draws are a value in (low, high] and then, if pick >= 0,
     // Range(0, count) == pick: the draws CheckCollecting makes for its tier and its list.
     static void SeedFor(float low, float high, int count = 0, int pick = -1)
@@ -110,7 +47,7 @@ public class FlowTests
         Play.Click("StartButton");
         s.gm.level = 24;
         // The tap's frame draws a tier value, then a pick from the 5 normal ones: the 5th, 301.
-        Hit(s, () => { s.bud.leafIdleFlapLeft = 10f; SeedFor(0.5f, 0.8f, 5, 4); });
+        Play.TapAt(s, 0f, () => { s.bud.leafIdleFlapLeft = 10f; SeedFor(0.5f, 0.8f, 5, 4); });
 
         Assert.Equal(25, s.gm.level);
         Assert.True(s.ui.cllcPanel.activeSelf);
@@ -141,11 +78,7 @@ public class FlowTests
     public void RetryAndHomeGiveANewTreeAndAFreeTrialEndsAtTheNextRetry()
     {
         MainScene s = Play.Launch();
-        Play.Click("StartButton");
-        Hit(s);
-        Hit(s);
-        Miss(s);
-        Play.Wait(1.6f);
+        Play.FailRun(s, 2);
         Assert.Equal(2, s.gm.trunkCount);
         Play.Click("RetryButton");
         Assert.Equal(GameState.START, s.gm.gState);
@@ -155,7 +88,7 @@ public class FlowTests
         Assert.Equal(0, s.gm.level);
         Assert.Equal("0", s.gm.lvText.text);
 
-        FailedRun(s);
+        Play.FailRun(s);
         Play.Click("HomeButton");
         Assert.Equal(GameState.START, s.gm.gState);
         Assert.True(s.gm.mainPanel.activeSelf);
@@ -163,13 +96,13 @@ public class FlowTests
 
         // After more than three tries the retry offers a trial skin; it lasts one tree.
         s.gm.tryCount = 4;
-        FailedRun(s);
+        Play.FailRun(s);
         Play.Click("RetryButton");
         Play.Click("TryFreeButton");
         int trial = s.ui.tempSelectedSkinIdx;
         Assert.NotEqual(1, trial);
         Assert.Equal(trial, s.gm.selectTrunkSkin);
-        FailedRun(s);
+        Play.FailRun(s);
         Play.Click("RetryButton");
         Assert.Equal(1, s.gm.selectTrunkSkin);
         Assert.False(s.gm.trunkCollect[trial]);
@@ -402,7 +335,7 @@ public class FlowTests
         Assert.Equal(GameState.RUNTIME, s.gm.gState);
 
         // FAIL: nothing while the end is pending; END: menu, then START.
-        Miss(s);
+        Play.TapAt(s, 60f);
         PressBack();
         Play.Wait(1.6f);
         Assert.Equal(GameState.END, s.gm.gState);

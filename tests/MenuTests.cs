@@ -17,44 +17,6 @@ public class MenuTests
 {
     // ---- helpers ----
 
-    // A run that the marker ends by reaching the target's fail area; true once END shows.
-    static bool FailRun(MainScene s)
-    {
-        Play.Click("StartButton");
-        return WaitFor(() => s.gm.gState == GameState.END && !s.gm.IsInvoking("GameOver"), 15f);
-    }
-
-    static bool WaitFor(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds / Play.FrameTime && !done(); i++)
-        {
-            Play.Frames(1);
-        }
-        return done();
-    }
-
-    // Taps one frame ahead of the marker reaching the target, so the ray meets it: a hit.
-    static void Hit(MainScene s)
-    {
-        Energy target = s.em.GetComponentsInChildren<Energy>().OrderBy(e => e.transform.position.y).Last();
-        float last = 360f;
-        for (int i = 0; i < 600; i++)
-        {
-            Vector3 m = s.gm.marker.transform.position, t = target.transform.position;
-            m.y = t.y = 0f;
-            float a = Vector3.Angle(m, t);
-            if (a < 5f && a < last)
-            {
-                Input.Tap(new Vector2(540f, 960f));
-                Play.Frames(1);
-                return;
-            }
-            last = a;
-            Play.Frames(1);
-        }
-        Assert.Fail("the marker never met the target");
-    }
-
     static string SavePath(string folder)
     {
         return Path.Combine(folder, "playerInfo.dat");
@@ -196,7 +158,7 @@ public class MenuTests
     {
         string folder = Play.NewDataFolder();
         MainScene s = Play.Launch(folder);
-        Assert.True(FailRun(s));
+        Play.FailRun(s);
         Play.Click("CaptureButton");
         Assert.Equal(GameState.CAPTURE, s.gm.gState);
         Assert.True(s.gm.capturePanel.activeSelf);
@@ -219,7 +181,7 @@ public class MenuTests
 
         // The next launch is no first run: the end screen offers the share panel.
         s = Play.Launch(folder);
-        Assert.True(FailRun(s));
+        Play.FailRun(s);
         ShareSheet.Requests.Clear();
         Assert.True(MainScene.Click("ShareButton"));
         Assert.False(s.gm.endPanel.activeSelf);
@@ -440,9 +402,7 @@ public class MenuTests
         PlayGamesPlatform.ReportedScores.Clear();
         PlayGamesPlatform.ReportedProgress.Clear();
         MainScene s = Play.Launch();
-        Play.Click("StartButton");
-        Hit(s);
-        Assert.True(WaitFor(() => s.gm.gState == GameState.END && !s.gm.IsInvoking("GameOver"), 15f));
+        Play.FailRun(s, 1);
         int score = s.gm.score;
         Assert.True(score > 0);
         Play.Click("HomeButton");
@@ -486,7 +446,7 @@ public class MenuTests
         // The end screen's rate panel comes at round 3 of 5.
         for (int i = 0; i < 3; i++)
         {
-            Assert.True(FailRun(s));
+            Play.FailRun(s);
             Play.Click(i < 2 ? "RetryButton" : "RatePanel/RateButton");
         }
         Assert.Equal(new[] { "https://www.facebook.com/examplegames", "https://www.facebook.com/examplestudio/",

@@ -8,46 +8,6 @@ using Xunit;
 
 public class RunTests
 {
-    static float Yaw(Vector3 p) { return (float)(Math.Atan2(p.x, p.z) * 180 / Math.PI); }
-
-    // The current target: the highest active one (the last one may still be disappearing).
-    static Energy Target(MainScene s)
-    {
-        return s.em.GetComponentsInChildren<Energy>().Where(e => e.gameObject.activeInHierarchy).OrderByDescending(e => e.transform.position.y).First();
-    }
-
-    // Degrees the marker still has to turn, in its spin direction, to point at the target.
-    static float Ahead(MainScene s)
-    {
-        float d = Mathf.DeltaAngle(Yaw(s.gm.marker.transform.position), Yaw(Target(s).transform.position));
-        return s.bud.isCWTurn ? d : -d;
-    }
-
-    static void Tap()
-    {
-        Input.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
-        Play.Frames(1);
-    }
-
-    // Taps so that the marker is `shortOf` degrees before the target in the frame that reads the
-    // tap (the bud turns before GameManager reads it): one frame of the needed length lines it up.
-    static void TapAt(MainScene s, float shortOf)
-    {
-        for (int i = 0; i < 1000 && !s.gm.blockPanel.activeSelf; i++)
-        {
-            float step = s.bud.runtimeSpeed * Play.FrameTime;
-            float rem = Ahead(s) - shortOf;
-            if (rem > step && rem <= 2 * step)
-            {
-                PlayerLoop.Frame((rem - step) / s.bud.runtimeSpeed);
-                Tap();
-                return;
-            }
-            Play.Frames(1);
-        }
-        Assert.True(s.gm.blockPanel.activeSelf, "the marker never came to the target");
-    }
-
     static MainScene StartRun(string folder = null)
     {
         UnityEngine.Random.InitState(7);
@@ -61,17 +21,17 @@ public class RunTests
     public void TapOnTheTargetGrowsTheTreeAndCleanHitsCountTheCombo()
     {
         MainScene s = StartRun();
-        float firstHeight = Target(s).transform.position.y;
+        float firstHeight = Play.Target(s).transform.position.y;
 
-        TapAt(s, 3f);
+        Play.TapAt(s, 3f);
         Assert.Equal(1, s.gm.score);
         Assert.Equal(1, s.gm.trunkCount);
-        Assert.True(Target(s).transform.position.y > firstHeight);
+        Assert.True(Play.Target(s).transform.position.y > firstHeight);
         Assert.Contains("LvText: 1", s.Texts());
         Assert.Equal(0, s.gm.gem);
 
-        TapAt(s, 0f);
-        TapAt(s, 0f);
+        Play.TapAt(s, 0f);
+        Play.TapAt(s, 0f);
         Assert.Equal(3, s.gm.score);
         Assert.Equal(3, s.gm.trunkCount);
         Assert.Contains("ComboText: X2!", s.Texts());
@@ -86,9 +46,9 @@ public class RunTests
         string folder = Play.NewDataFolder();
         string save = Path.Combine(folder, "playerInfo.dat");
         MainScene s = StartRun(folder);
-        TapAt(s, 0f);
-        TapAt(s, 0f);
-        TapAt(s, 60f);
+        Play.TapAt(s, 0f);
+        Play.TapAt(s, 0f);
+        Play.TapAt(s, 60f);
         Assert.True(s.gm.blockPanel.activeSelf);
         Play.Wait(1.4f);
         Assert.Equal(GameState.RUNTIME, s.gm.gState);
@@ -108,7 +68,7 @@ public class RunTests
         // No record: the best score stands.
         Play.Click("RetryButton");
         Play.Click("StartButton");
-        Tap();
+        Play.Tap();
         Play.Wait(1.6f);
         Assert.Equal(GameState.END, s.gm.gState);
         Assert.Contains("BestScoreText: Best 2", s.Texts());
@@ -122,7 +82,7 @@ public class RunTests
         float passed = 0f;
         for (int i = 0; i < 300 && !s.gm.blockPanel.activeSelf; i++)
         {
-            passed = -Ahead(s);
+            passed = -Play.Ahead(s);
             Play.Frames(1);
         }
         Assert.True(s.gm.blockPanel.activeSelf);
@@ -139,7 +99,7 @@ public class RunTests
         MainScene s = StartRun();
         for (int i = 0; i < 8; i++)
         {
-            TapAt(s, 0f);
+            Play.TapAt(s, 0f);
         }
         Assert.Equal(GameState.RUNTIME, s.gm.gState);
         Assert.False(s.gm.blockPanel.activeSelf);
@@ -151,7 +111,7 @@ public class RunTests
         Play.Click("StartButton");
         for (int i = 0; i < 20 && !s.gm.blockPanel.activeSelf; i++)
         {
-            TapAt(s, 0f);
+            Play.TapAt(s, 0f);
         }
         Assert.True(s.chaser.success);
         Assert.True(s.chaser.transform.position.y >= s.gm.level + 0.5f);

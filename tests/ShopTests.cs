@@ -15,51 +15,6 @@ public class ShopTests
         return Play.Launch(folder);
     }
 
-    static float MarkerToTarget()
-    {
-        Energy e = UnityEngine.Object.FindObjectOfType<Energy>();
-        if (e == null)
-        {
-            return -1f;
-        }
-        Vector3 m = GameManager.instance.marker.transform.position, t = e.transform.position;
-        m.y = t.y = 0f;
-        return Vector3.Angle(m, t);
-    }
-
-    // Taps the frame before the marker is near (hit) or while it is far off (miss); stops at a fail.
-    static void TapWhen(bool hit)
-    {
-        float last = 999f;
-        while (!GameManager.instance.blockPanel.activeSelf)
-        {
-            float a = MarkerToTarget();
-            if (a >= 0f && (hit ? a < 4f && a < last : a > 40f))
-            {
-                Input.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
-                Play.Frames(1);
-                return;
-            }
-            last = a;
-            Play.Frames(1);
-        }
-    }
-
-    // One try from START to END: an optional hit, then a miss.
-    static void Run(bool hit = false)
-    {
-        Play.Click("StartButton");
-        if (hit)
-        {
-            TapWhen(true);
-            Assert.Equal(1, GameManager.instance.score);
-            Play.Wait(0.4f);
-        }
-        TapWhen(false);
-        Play.Wait(2f);
-        Assert.Equal(GameState.END, GameManager.instance.gState);
-    }
-
     static void Retry()
     {
         Play.Click("RetryButton");
@@ -134,7 +89,7 @@ public class ShopTests
         for (int i = 2; i < s.gm.budCollect.Count; i++) s.gm.budCollect[i] = true;
         s.gm.trunkCollect[1] = false;
         s.gm.gem = 19 * 100;
-        Run();
+        Play.FailRun(s);
         Assert.True(Play.Shown("NewTreeButton"));
         for (int i = 0; i < 19; i++)
         {
@@ -161,7 +116,7 @@ public class ShopTests
         for (int i = 0; i < 8; i++)
         {
             seen.Add(s.gm.selectTrunkSkin);
-            Run();
+            Play.FailRun(s);
             Retry();
         }
         Assert.True(s.gm.CheckSelectedRandomSkin(SkinType.TRUNK));
@@ -198,12 +153,12 @@ public class ShopTests
             // A relaunch with the same store, which keeps the receipt as a real store does.
             s = Play.Launch(folder);
             Assert.True(s.gm.noAdPurchased);
-            Run();
+            Play.FailRun(s);
             Assert.True(s.gm.noAdPurchased);
 
             s = Fresh();
             s.gm.tryCount = 5;
-            Run();
+            Play.FailRun(s);
             Retry();
             Assert.True(s.ui.packageAD.gameObject.activeSelf);
             StandInStore.Approve("SpinTree.StarterPack");
@@ -231,16 +186,16 @@ public class ShopTests
     public void Job10_RewardVideoGivesGemsAndSkipsTheNextInterstitial()
     {
         MainScene s = Fresh();
-        Run();
+        Play.FailRun(s);
         Play.Click("RewardVideoButton");
         Assert.Equal(10, s.gm.gem);
         Assert.True(s.ui.isPassInterstitial);
         s.gm.tryCount = 2;
         Retry();
-        Run();
+        Play.FailRun(s);
         Assert.True(Supersonic.Agent.isInterstitialReady());
         Retry();
-        Run();
+        Play.FailRun(s);
         Assert.True(Supersonic.Agent.isInterstitialReady());
         Assert.False(s.ui.isPassInterstitial);
 
@@ -257,17 +212,17 @@ public class ShopTests
         Play.Wait(3.1f);
         Assert.True(Supersonic.Agent.isInterstitialReady());
         s.gm.tryCount = 3;
-        Run();
+        Play.FailRun(s);
         Assert.False(Supersonic.Agent.isInterstitialReady());
         s.gm.tryCount = 6;
         Retry();
-        Run();
+        Play.FailRun(s);
         Assert.False(Supersonic.Agent.isInterstitialReady());
         Retry();
-        Run();
+        Play.FailRun(s);
         Assert.True(Supersonic.Agent.isInterstitialReady());
         Retry();
-        Run();
+        Play.FailRun(s);
         Assert.False(Supersonic.Agent.isInterstitialReady());
 
         try
@@ -276,7 +231,7 @@ public class ShopTests
             StandInStore.Approve("SpinTree.RemoveAds");
             Play.Wait(3.5f);
             s.gm.tryCount = 2;
-            Run();
+            Play.FailRun(s);
             Assert.False(Supersonic.Agent.isInterstitialReady());
         }
         finally
@@ -290,7 +245,7 @@ public class ShopTests
     {
         MainScene s = Fresh();
         s.gm.tryCount = 4;
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.True(s.ui.freeSkinGO.activeSelf);
         int offered = s.ui.tempSelectedSkinIdx;
@@ -309,33 +264,33 @@ public class ShopTests
     {
         MainScene s = Fresh();
         s.gm.tryCount = 2;
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.False(s.ui.freeSkinGO.activeSelf);
 
         Supersonic.Agent.start();
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.False(s.ui.freeSkinGO.activeSelf);
         Supersonic.Agent.initRewardedVideo("", "");
 
         OwnAll(true);
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.False(s.ui.freeSkinGO.activeSelf);
         OwnAll(false);
 
         TimeManager.instance.SetTodayFreeSkin();
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.False(s.ui.freeSkinGO.activeSelf);
 
         PlayerPrefs.DeleteKey("TodayFreeSkin_Day");
         s.gm.selectTrunkSkin = 0;
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.True(s.ui.freeSkinGO.activeSelf);
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.True(s.gm.CheckSelectedRandomSkin(SkinType.TRUNK));
     }
@@ -345,7 +300,7 @@ public class ShopTests
     {
         MainScene s = Fresh();
         s.gm.tryCount = 1;
-        Run();
+        Play.FailRun(s);
         Assert.True(Play.Shown("FreeGiftButton"));
         Play.Click("FreeGiftButton");
         Assert.Equal(10, s.gm.gem);
@@ -353,7 +308,7 @@ public class ShopTests
         Play.Click("ResultCloseButton");
 
         s.gm.tryCount = 6;
-        Run();
+        Play.FailRun(s);
         Play.Wait(1.1f);
         Assert.False(Play.Shown("FreeGiftButton"));
         Assert.Matches(new Regex(@"^05:59:\d\d$"), s.ui.freeGiftTimeText.text);
@@ -369,12 +324,12 @@ public class ShopTests
         MainScene s = Fresh();
         s.gm.freeGiftTimeStamp = DateTime.Now.AddHours(-6).AddSeconds(30);
         s.gm.tryCount = 1;
-        Run();
+        Play.FailRun(s);
         Assert.False(Play.Shown("FreeGiftButton"));
         Retry();
         s.gm.freeGiftTimeStamp = DateTime.Now.AddHours(-6).AddSeconds(-1);
         s.gm.tryCount = 6;
-        Run();
+        Play.FailRun(s);
         Assert.True(Play.Shown("FreeGiftButton"));
     }
 
@@ -384,10 +339,10 @@ public class ShopTests
         string folder = Play.NewDataFolder();
         MainScene s = Fresh(folder);
         s.gm.tryCount = 3;
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.False(Play.Shown("StartBoostPanel"));
-        Run();
+        Play.FailRun(s);
         Retry();
         Play.Click("StartBoostPanel");
         Assert.Equal(100, s.gm.gem);
@@ -397,7 +352,7 @@ public class ShopTests
         s = Play.Launch(folder);
         Assert.Equal(100, s.gm.gem);
         s.gm.tryCount = 5;
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.False(Play.Shown("StartBoostPanel"));
     }
@@ -407,7 +362,7 @@ public class ShopTests
     {
         MainScene s = Fresh();
         s.gm.tryCount = 5;
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.True(Play.Shown("PackageADPanel"));
         Play.Click("PackageBuyButton");
@@ -418,7 +373,7 @@ public class ShopTests
         Assert.Equal(new[] { "Spring", "Summer", "Fall", "Winter", "Rose", "" },
             items.Select(e => e.transform.Find("Desc").GetComponent<UnityEngine.UI.Text>().text));
         Play.Click("PackageCloseButton");
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.False(Play.Shown("PackageADPanel"));
     }
@@ -432,21 +387,21 @@ public class ShopTests
             foreach (int i in new[] { 2, 3, 4, 5 }) s.gm.trunkCollect[i] = true;
             s.gm.budCollect[3] = true;
             s.gm.tryCount = 15;
-            Run();
+            Play.FailRun(s);
             Retry();
             Assert.True(Play.Shown("PackageADPanel"));
             Play.Click("PackageCloseButton");
 
             StandInStore.Approve("SpinTree.RemoveAds");
             s.gm.tryCount = 5;
-            Run();
+            Play.FailRun(s);
             Retry();
             Assert.False(Play.Shown("PackageADPanel"));
 
             s = Fresh();
             s.gm.packageCollect[0] = true;
             s.gm.tryCount = 5;
-            Run();
+            Play.FailRun(s);
             Retry();
             Assert.False(Play.Shown("PackageADPanel"));
         }
@@ -462,7 +417,7 @@ public class ShopTests
         string folder = Play.NewDataFolder();
         MainScene s = Fresh(folder);
         s.gm.gem = 100;
-        Run();
+        Play.FailRun(s);
         Assert.Contains("NewTreeText: New Tree", s.Texts());
         Play.Click("NewTreeButton");
         Assert.Equal(0, s.gm.gem);
@@ -470,12 +425,12 @@ public class ShopTests
         PlayerLoop.Quit();
         s = Play.Launch(folder);
         s.gm.isReserveShareCapture = false; // set by the load's skin setter: only the record counts
-        Run(true);
+        Play.FailRun(s, 1);
         Assert.True(Play.Shown("SharePanel"));
         Play.Frames(1);
         Assert.NotNull(s.ui.sharePanelScreenShotPreview.texture);
         Retry();
-        Run();
+        Play.FailRun(s);
         Assert.False(Play.Shown("SharePanel"));
     }
 
@@ -486,7 +441,7 @@ public class ShopTests
         string[] panels = { null, "RewardVideoPanel", "FreeGiftPanel", "RewardVideoPanel", "SkinADPanel", null };
         for (int round = 1; round <= 5; round++)
         {
-            Run(round == 1);
+            Play.FailRun(s, round == 1 ? 1 : 0);
             Assert.False(Play.Shown("SharePanel"));
             Assert.Equal(panels[round] != null, Play.Shown("GemInfoPanel"));
             if (panels[round] != null) Assert.True(Play.Shown(panels[round]));
