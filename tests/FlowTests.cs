@@ -139,7 +139,7 @@ public class FlowTests
     {
         string folder = Play.NewDataFolder();
         MainScene s = Play.Launch(folder);
-        string save = Path.Combine(folder, "playerInfo.dat");
+        string save = Play.SavePath(folder);
         Assert.False(File.Exists(save));
         PressBack();
         Assert.True(s.ui.exitPanel.activeSelf);

@@ -17,15 +17,10 @@ public class MenuTests
 {
     // ---- helpers ----
 
-    static string SavePath(string folder)
-    {
-        return Path.Combine(folder, "playerInfo.dat");
-    }
-
     // The save as the game writes it: its own SaveData through BinaryFormatter.
     static void WriteSave(string folder, GameManager.SaveData data)
     {
-        using (FileStream f = File.Create(SavePath(folder)))
+        using (FileStream f = File.Create(Play.SavePath(folder)))
         {
             new BinaryFormatter().Serialize(f, data);
         }
@@ -33,7 +28,7 @@ public class MenuTests
 
     static GameManager.SaveData ReadSave(string folder)
     {
-        using (FileStream f = File.OpenRead(SavePath(folder)))
+        using (FileStream f = File.OpenRead(Play.SavePath(folder)))
         {
             return (GameManager.SaveData)new BinaryFormatter().Deserialize(f);
         }

@@ -20,6 +20,12 @@ public static class Play
         return path;
     }
 
+    // Where the game keeps its save.
+    public static string SavePath(string dataFolder)
+    {
+        return Path.Combine(dataFolder, "playerInfo.dat");
+    }
+
     public static MainScene Launch(string dataFolder = null)
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataFolder ?? NewDataFolder());

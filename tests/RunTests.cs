@@ -44,7 +44,7 @@ public class RunTests
     {
         PlayGamesPlatform.ReportedScores.Clear();
         string folder = Play.NewDataFolder();
-        string save = Path.Combine(folder, "playerInfo.dat");
+        string save = Play.SavePath(folder);
         MainScene s = StartRun(folder);
         Play.TapAt(s, 0f);
         Play.TapAt(s, 0f);
