@@ -120,5 +120,6 @@ public static class Play
         TapAt(s, 60f);
         Wait(2f);
         Assert.Equal(GameState.END, s.gm.gState);
+        Assert.True(s.gm.score >= hits, "a hit missed");
     }
 }
