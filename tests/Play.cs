@@ -88,7 +88,8 @@ public static class Play
     }
 
     // Taps so that the marker is `shortOf` degrees before the target in the frame that reads the
-    // tap (the bud turns before GameManager reads it): one frame of the needed length lines it up.
+    // tap (the bud turns before GameManager reads it): a frame of the needed length, before the tap's
+    // frame or as it, lines it up.
     // 0 is a clean hit, a few degrees a hit, 60 a miss; a run that fails first gets no tap.
     public static void TapAt(MainScene s, float shortOf, Action beforeTap = null)
     {
@@ -96,11 +97,16 @@ public static class Play
         {
             float step = s.bud.runtimeSpeed * FrameTime;
             float rem = Ahead(s) - shortOf;
-            if (rem > step && rem <= 2 * step)
+            if (rem > 0f && rem <= 2 * step)
             {
-                PlayerLoop.Frame((rem - step) / s.bud.runtimeSpeed);
+                if (rem > step)
+                {
+                    PlayerLoop.Frame((rem - step) / s.bud.runtimeSpeed);
+                    rem = step;
+                }
                 beforeTap?.Invoke();
-                Tap();
+                Input.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
+                PlayerLoop.Frame(rem / s.bud.runtimeSpeed);
                 return;
             }
             Frames(1);
