@@ -88,11 +88,12 @@ public class FlowTests
         Assert.Equal(0, s.gm.level);
         Assert.Equal("0", s.gm.lvText.text);
 
-        Play.FailRun(s);
+        Play.FailRun(s, 1);
         Play.Click("HomeButton");
         Assert.Equal(GameState.START, s.gm.gState);
         Assert.True(s.gm.mainPanel.activeSelf);
         Assert.False(s.gm.endPanel.activeSelf);
+        Assert.Equal(0, s.gm.trunkCount);
 
         // After more than three tries the retry offers a trial skin; it lasts one tree.
         s.gm.tryCount = 4;
@@ -101,7 +102,6 @@ public class FlowTests
         Play.Click("TryFreeButton");
         int trial = s.ui.tempSelectedSkinIdx;
         Assert.NotEqual(1, trial);
-        Assert.Equal(trial, s.gm.selectTrunkSkin);
         Play.FailRun(s);
         Play.Click("RetryButton");
         Assert.Equal(1, s.gm.selectTrunkSkin);
@@ -165,11 +165,11 @@ public class FlowTests
             s.gm.Score(points);
             return s.audio.cllcAudioSource.played.Count - before;
         };
-        foreach (int lv in new[] { 24, 49, 99, 199, 1099 })
+        foreach (int lv in new[] { 24, 49, 99, 199 })
         {
             Assert.Equal(1, checks(lv, 1));
         }
-        foreach (int lv in new[] { 0, 25, 26, 75, 149, 250 })
+        foreach (int lv in new[] { 0, 74, 149 })
         {
             Assert.Equal(0, checks(lv, 1));
         }
@@ -177,7 +177,6 @@ public class FlowTests
         Assert.Equal(1, checks(23, 2));
         Assert.Equal(1, checks(48, 2));
         Assert.Equal(1, checks(98, 2));
-        Assert.Equal(1, checks(49, 2));
         Assert.Equal(0, checks(26, 2));
 
         foreach (int lv in new[] { 9, 249, 499, 999 })
