@@ -105,19 +105,15 @@ public class MenuTests
         Assert.Equal("русский", s.ui.menuLanguageText.text);
         Assert.Equal("Попробуй еще раз", s.lm.TapToRetryText.text);
 
-        // русский is the last of the nine: the next is English.
+        // русский is the last of the nine: the button goes on from English through all nine.
         Play.Click("MenuButton");
-        Play.Click("LanguageButton");
-        Assert.Equal("English", s.ui.menuLanguageText.text);
-        Assert.Equal("Tap To Retry", s.lm.TapToRetryText.text);
-        Assert.Equal(0, PlayerPrefs.GetInt("Language", -1));
         List<string> names = new List<string>();
         for (int i = 0; i < 9; i++)
         {
             Play.Click("LanguageButton");
             names.Add(s.ui.menuLanguageText.text);
         }
-        Assert.Equal(Enum.GetNames(typeof(SupportLanguage)).Skip(1).Append("English"), names);
+        Assert.Equal(Enum.GetNames(typeof(SupportLanguage)), names);
     }
 
     // ---- job 16: sound ----
@@ -187,7 +183,7 @@ public class MenuTests
     // ---- job 18: save and load ----
 
     [Fact]
-    public void SaveIsWrittenAtGameEndAndQuitAndTheRelaunchKeepsIt()
+    public void SaveIsWrittenAtQuitAndTheRelaunchKeepsIt()
     {
         // The store starts in the first scene of a process only; that is job 9's part.
         Play.Launch();

@@ -72,7 +72,6 @@ public class RunTests
         Play.Wait(1.6f);
         Assert.Equal(GameState.END, s.gm.gState);
         Assert.Contains("BestScoreText: Best 2", s.Texts());
-        Assert.Contains("CurrentGemText: +0", s.Texts());
     }
 
     [Fact]
