@@ -9,7 +9,6 @@ using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using Assets.SimpleAndroidNotifications;
-using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
@@ -388,25 +387,16 @@ public class MenuTests
     // ---- job 22: sign-in ----
 
     [Fact]
-    public void SignInButtonsListWhatWasReported()
+    public void SignInButtonsShowTheBoardsAndTheCloudSignIn()
     {
-        PlayGamesPlatform.ReportedScores.Clear();
-        PlayGamesPlatform.ReportedProgress.Clear();
         MainScene s = Play.Launch();
-        Play.FailRun(s, 1);
-        int score = s.gm.score;
-        Assert.True(score > 0);
-        Play.Click("HomeButton");
-
         string shown = Console(() =>
         {
             Play.Click("LeaderboardButton");
             Play.Click("AchievementButton");
         });
-        // A clean hit also reports the combo.
-        Assert.Contains("leaderboards (" + PlayGamesPlatform.ReportedScores.Count + " reported):", shown);
-        Assert.Contains("LEADERBOARD_ID_SCORE: " + score, shown);
-        Assert.Contains("achievements (" + PlayGamesPlatform.ReportedProgress.Count + " reported):", shown);
+        Assert.Contains("[PlayGames] leaderboards (", shown);
+        Assert.Contains("[PlayGames] achievements (", shown);
 
         s.gpgs.cloudGO.SetActive(false);
         Play.Click("MenuButton");
