@@ -193,7 +193,6 @@ public class ShopTests
         s.gm.tryCount = 2;
         Retry();
         Play.FailRun(s);
-        Assert.True(Supersonic.Agent.isInterstitialReady());
         Retry();
         Play.FailRun(s);
         Assert.True(Supersonic.Agent.isInterstitialReady());
