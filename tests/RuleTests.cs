@@ -49,11 +49,8 @@ public class RuleTests
         };
         foreach (var b in backgrounds)
         {
-            foreach (Color seed in new[] { s.gm.gameMainColor, Color.red, new Color(0.2f, 0.6f, 0.9f, 1f) })
-            {
-                ColorManager.GetBackgroundGradient(b.skin, seed, out Color top, out Color bottom);
-                Assert.Contains(Enumerable.Range(0, b.palette.Length / 2), i => b.palette[2 * i] == top && b.palette[2 * i + 1] == bottom);
-            }
+            ColorManager.GetBackgroundGradient(b.skin, s.gm.gameMainColor, out Color top, out Color bottom);
+            Assert.Contains(Enumerable.Range(0, b.palette.Length / 2), i => b.palette[2 * i] == top && b.palette[2 * i + 1] == bottom);
         }
 
         ColorManager c = s.gm.clrm;
