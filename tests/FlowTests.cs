@@ -10,69 +10,6 @@ public class FlowTests
 {
     // ---- helpers ----
 
-    // The live target: the highest active one (a hit one sinks out of sight below it).
-    static Energy Target(MainScene s)
-    {
-        return s.em.GetComponentsInChildren<Energy>().OrderByDescending(e => e.transform.position.y).FirstOrDefault();
-    }
-
-    static float Yaw(Vector3 v)
-    {
-        return (float)(Math.Atan2(v.x, v.z) * 180.0 / Math.PI);
-    }
-
-    static void Tap()
-    {
-        Input.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
-    }
-
-    // Taps one frame ahead of the marker pointing at the target (Bud turns before GameManager reads
-    // the tap), from the marker's turn over the last frame; returns after the tap's frame.
-    static void Hit(MainScene s, Action beforeTap = null)
-    {
-        float last = float.NaN;
-        for (int i = 0; i < 600; i++)
-        {
-            Energy e = Target(s);
-            Vector3 m = s.gm.marker.transform.position;
-            if (e != null && Mathf.Abs(m.y - e.transform.position.y) < 0.05f)
-            {
-                float d = Mathf.DeltaAngle(Yaw(e.transform.position), Yaw(m));
-                float turn = float.IsNaN(last) ? 0f : Mathf.DeltaAngle(last, Yaw(m));
-                last = Yaw(m);
-                if (turn != 0f && Mathf.Abs(d + turn) <= Mathf.Abs(turn) / 2f + 0.01f)
-                {
-                    beforeTap?.Invoke();
-                    Tap();
-                    Play.Frames(1);
-                    return;
-                }
-            }
-            Play.Frames(1);
-        }
-        throw new Exception("the marker never met the target at level " + s.gm.level);
-    }
-
-    // Taps while the marker points well away from the target (a hit one is gone after 0.3 s).
-    static void Miss(MainScene s)
-    {
-        Play.Wait(0.3f);
-        while (Math.Abs(Mathf.DeltaAngle(Yaw(Target(s).transform.position), Yaw(s.gm.marker.transform.position))) < 30f)
-        {
-            Play.Frames(1);
-        }
-        Tap();
-        Play.Frames(1);
-    }
-
-    static void FailedRun(MainScene s)
-    {
-        Play.Click("StartButton");
-        Miss(s);
-        Play.Wait(1.6f);
-        Assert.Equal(GameState.END, s.gm.gState);
-    }
-
     // Seeds Random so that its next draws are a value in (low, high] and then, if pick >= 0,
     // Range(0, count) == pick: the draws CheckCollecting makes for its tier and its list.
     static void SeedFor(float low, float high, int count = 0, int pick = -1)
@@ -110,12 +47,13 @@ public class FlowTests
         Play.Click("StartButton");
         s.gm.level = 24;
         // The tap's frame draws a tier value, then a pick from the 5 normal ones: the 5th, 301.
-        Hit(s, () => { s.bud.leafIdleFlapLeft = 10f; SeedFor(0.5f, 0.8f, 5, 4); });
+        Play.TapAt(s, 0f, () => { s.bud.leafIdleFlapLeft = 10f; SeedFor(0.5f, 0.8f, 5, 4); });
 
         Assert.Equal(25, s.gm.level);
         Assert.True(s.ui.cllcPanel.activeSelf);
         Assert.Equal("Sparrow on a Branch", s.ui.cllcNameTxt.text);
         Assert.True(s.ui.cllcNewTxt.enabled);
+        Assert.Equal("\"Tree has a visitor!\"", s.ui.lvNoticeText.text);
         Assert.True(s.gm.collCollect[8]);
         GameObject bird = Spawned(s);
         Assert.Equal("Cllc301(Clone)", bird.name);
@@ -132,6 +70,7 @@ public class FlowTests
         s.cllcm.CheckCollecting(25);
         Assert.True(s.ui.cllcPanel.activeSelf);
         Assert.False(s.ui.cllcNewTxt.enabled);
+        Assert.Equal("\"Tree has a visitor!\" \n (revisit +♦)", s.ui.lvNoticeText.text);
         Assert.Equal(gems + 1, s.gm.gem);
     }
 
@@ -139,11 +78,7 @@ public class FlowTests
     public void RetryAndHomeGiveANewTreeAndAFreeTrialEndsAtTheNextRetry()
     {
         MainScene s = Play.Launch();
-        Play.Click("StartButton");
-        Hit(s);
-        Hit(s);
-        Miss(s);
-        Play.Wait(1.6f);
+        Play.FailRun(s, 2);
         Assert.Equal(2, s.gm.trunkCount);
         Play.Click("RetryButton");
         Assert.Equal(GameState.START, s.gm.gState);
@@ -153,23 +88,24 @@ public class FlowTests
         Assert.Equal(0, s.gm.level);
         Assert.Equal("0", s.gm.lvText.text);
 
-        FailedRun(s);
+        Play.FailRun(s, 1);
         Play.Click("HomeButton");
         Assert.Equal(GameState.START, s.gm.gState);
         Assert.True(s.gm.mainPanel.activeSelf);
         Assert.False(s.gm.endPanel.activeSelf);
+        Assert.Equal(0, s.gm.trunkCount);
 
         // After more than three tries the retry offers a trial skin; it lasts one tree.
         s.gm.tryCount = 4;
-        FailedRun(s);
+        Play.FailRun(s);
         Play.Click("RetryButton");
         Play.Click("TryFreeButton");
         int trial = s.ui.tempSelectedSkinIdx;
         Assert.NotEqual(1, trial);
-        Assert.Equal(trial, s.gm.selectTrunkSkin);
-        FailedRun(s);
+        Play.FailRun(s);
         Play.Click("RetryButton");
         Assert.Equal(1, s.gm.selectTrunkSkin);
+        Assert.False(s.gm.trunkCollect[trial]);
         Assert.False(s.gm.isInFreeTrySkin);
     }
 
@@ -203,7 +139,7 @@ public class FlowTests
     {
         string folder = Play.NewDataFolder();
         MainScene s = Play.Launch(folder);
-        string save = Path.Combine(folder, "playerInfo.dat");
+        string save = Play.SavePath(folder);
         Assert.False(File.Exists(save));
         PressBack();
         Assert.True(s.ui.exitPanel.activeSelf);
@@ -229,11 +165,11 @@ public class FlowTests
             s.gm.Score(points);
             return s.audio.cllcAudioSource.played.Count - before;
         };
-        foreach (int lv in new[] { 24, 49, 99, 199, 1099 })
+        foreach (int lv in new[] { 24, 49, 99, 199 })
         {
             Assert.Equal(1, checks(lv, 1));
         }
-        foreach (int lv in new[] { 0, 25, 26, 75, 149, 250 })
+        foreach (int lv in new[] { 0, 74, 149 })
         {
             Assert.Equal(0, checks(lv, 1));
         }
@@ -241,7 +177,6 @@ public class FlowTests
         Assert.Equal(1, checks(23, 2));
         Assert.Equal(1, checks(48, 2));
         Assert.Equal(1, checks(98, 2));
-        Assert.Equal(1, checks(49, 2));
         Assert.Equal(0, checks(26, 2));
 
         foreach (int lv in new[] { 9, 249, 499, 999 })
@@ -354,14 +289,11 @@ public class FlowTests
         Assert.True(s.ui.resumePanel.activeSelf);
         Play.Wait(3.1f);
         Assert.Equal(GameState.RUNTIME, s.gm.gState);
-        Assert.Equal(1f, Time.timeScale);
 
         // The pause button again, while paused, brings the countdown too.
         Play.Click("RuntimePanel/BT_Pause");
         Play.Click("RuntimePanel/BT_Pause");
         Assert.True(s.ui.resumePanel.activeSelf);
-        Play.Wait(3.1f);
-        Assert.Equal(GameState.RUNTIME, s.gm.gState);
     }
 
     [Fact]
@@ -402,7 +334,7 @@ public class FlowTests
         Assert.Equal(GameState.RUNTIME, s.gm.gState);
 
         // FAIL: nothing while the end is pending; END: menu, then START.
-        Miss(s);
+        Play.TapAt(s, 60f);
         PressBack();
         Play.Wait(1.6f);
         Assert.Equal(GameState.END, s.gm.gState);

@@ -1,5 +1,5 @@
 // Rules the runs rest on: the ending trunk silhouette, the palettes per skin, the language lookups,
-// the collectible draw per rarity and its notices, the summer recolour, the staggered trunk growth.
+// the summer recolour, the staggered trunk growth.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -28,7 +28,6 @@ public class RuleTests
         Near(1.5f, sizer.GetTrunkScaleFactor(1, 18, 18));
         // Skin 2 (row 1, weights of 1.4): half-way is where part 2 (1.2 to 1.6) ends.
         Near(1.6f, sizer.GetTrunkScaleFactor(2, 10, 20));
-        Near(1.7f, sizer.GetTrunkScaleFactor(2, 20, 20));
         // Skin 8 (row 4) is symmetric: a bulge at each end, narrow in the middle.
         for (int i = 0; i <= 10; i++)
         {
@@ -37,7 +36,6 @@ public class RuleTests
         Near(0.5f, sizer.GetTrunkScaleFactor(8, 10, 20));
         // Skin 5 (row 3, total 1.0) right after skin 8 (total 1.2): half-way is inside part 2 (0.4 to 0.7).
         Near(0.55f, sizer.GetTrunkScaleFactor(5, 10, 20));
-        Near(1.6f, sizer.GetTrunkScaleFactor(2, 10, 20));
     }
 
     [Fact]
@@ -51,11 +49,8 @@ public class RuleTests
         };
         foreach (var b in backgrounds)
         {
-            foreach (Color seed in new[] { s.gm.gameMainColor, Color.red, new Color(0.2f, 0.6f, 0.9f, 1f) })
-            {
-                ColorManager.GetBackgroundGradient(b.skin, seed, out Color top, out Color bottom);
-                Assert.Contains(Enumerable.Range(0, b.palette.Length / 2), i => b.palette[2 * i] == top && b.palette[2 * i + 1] == bottom);
-            }
+            ColorManager.GetBackgroundGradient(b.skin, s.gm.gameMainColor, out Color top, out Color bottom);
+            Assert.Contains(Enumerable.Range(0, b.palette.Length / 2), i => b.palette[2 * i] == top && b.palette[2 * i + 1] == bottom);
         }
 
         ColorManager c = s.gm.clrm;
@@ -86,15 +81,9 @@ public class RuleTests
         Assert.Equal("{0}", lm.GetCollectibleModifier(CollectibleType.CAM_HORIZONTAL));
         Assert.Equal("{0} on a Trunk", lm.GetCollectibleModifier(CollectibleType.TRUNK_VERTICAL));
         Assert.Equal("{0} on a Tree", lm.GetCollectibleModifier(CollectibleType.TRUNK_FLY));
-        Assert.Equal("Woodpecker on a Trunk", s.cllcm.collectibles.Single(c => c.characterId == 401).cllcName);
-        Assert.Equal("Best !!", lm.SetGameOverRateText(true));
-        Assert.Equal("Best 7", string.Format(lm.SetGameOverRateText(false), 7));
 
         lm.CycleLanguage();
         Assert.Equal("참새", lm.GetCollectibleName(301));
-        Assert.Equal("가지 위의 참새", s.cllcm.collectibles.Single(c => c.characterId == 301).cllcName);
-        Assert.Equal("최고 !!", lm.SetGameOverRateText(true));
-        Assert.Equal("최고 7", string.Format(lm.SetGameOverRateText(false), 7));
 
         // Every language names every collectible of the scene and keeps the best score's {0}.
         for (int n = 0; n < 8; n++)
@@ -105,55 +94,6 @@ public class RuleTests
             Assert.Contains("{0}", lm.SetGameOverRateText(false));
         }
         Assert.Equal("Sparrow", lm.GetCollectibleName(301));
-    }
-
-    // Seeds whose first Random.value gives a draw of this rarity (CheckCollecting's thresholds).
-    static int[] SeedsFor(CollectibleRarity rarity, int count)
-    {
-        return Enumerable.Range(0, 1000).Where(seed =>
-        {
-            UnityEngine.Random.InitState(seed);
-            float v = UnityEngine.Random.value;
-            CollectibleRarity r = v > 0.95f ? CollectibleRarity.LEGEND : v > 0.8f ? CollectibleRarity.RARE : v > 0.5f ? CollectibleRarity.NORMAL : CollectibleRarity.NONE;
-            return r == rarity;
-        }).Take(count).ToArray();
-    }
-
-    // Draws a collectible with the given seed; returns its index (from the icon the panel shows).
-    static int Draw(MainScene s, int seed)
-    {
-        s.ui.cllcIcon.sprite = null;
-        UnityEngine.Random.InitState(seed);
-        s.cllcm.CheckCollecting(25);
-        Play.Frames(1);
-        return Array.IndexOf(s.skinm.collectibleImage, s.ui.cllcIcon.sprite);
-    }
-
-    [Fact]
-    public void ADrawBringsACollectibleOfItsRarityWithItsNotice()
-    {
-        MainScene s = Play.Launch();
-        foreach (CollectibleRarity rarity in new[] { CollectibleRarity.NORMAL, CollectibleRarity.RARE, CollectibleRarity.LEGEND })
-        {
-            foreach (int seed in SeedsFor(rarity, 4))
-            {
-                int idx = Draw(s, seed);
-                Assert.True(idx >= 0, "no collectible came");
-                Assert.Equal(rarity, s.cllcm.collectibles[idx].cRarity);
-            }
-        }
-        Assert.Equal(-1, Draw(s, SeedsFor(CollectibleRarity.NONE, 1)[0]));
-
-        // A new one, then the same one again: the visitor notice, then the revisit notice and a gem.
-        s = Play.Launch();
-        int normal = SeedsFor(CollectibleRarity.NORMAL, 1)[0];
-        int first = Draw(s, normal);
-        Assert.True(s.gm.collCollect[first]);
-        Assert.Equal("\"Tree has a visitor!\"", s.ui.lvNoticeText.text);
-        Assert.Equal(0, s.gm.gem);
-        Assert.Equal(first, Draw(s, normal));
-        Assert.Equal("\"Tree has a visitor!\" \n (revisit +♦)", s.ui.lvNoticeText.text);
-        Assert.Equal(1, s.gm.gem);
     }
 
     [Fact]

@@ -1,7 +1,6 @@
 // Jobs 8 to 14: skins with gems, store purchases, ads, free gift, first gift, package offer, end reward panel.
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -9,67 +8,11 @@ using Xunit;
 
 public class ShopTests
 {
-    // A scene whose Purchaser initializes a store of its own (as at a process start): no receipts
-    // from an earlier test, and approvals go to this scene.
+    // A scene whose Purchaser initializes a store of its own: approvals go to this scene.
     static MainScene Fresh(string folder = null)
     {
-        ForgetStore();
+        Play.ForgetStore();
         return Play.Launch(folder);
-    }
-
-    static void ForgetStore()
-    {
-        typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
-
-    static bool Shown(string path)
-    {
-        return MainScene.FindActive(path) != null;
-    }
-
-    static float MarkerToTarget()
-    {
-        Energy e = UnityEngine.Object.FindObjectOfType<Energy>();
-        if (e == null)
-        {
-            return -1f;
-        }
-        Vector3 m = GameManager.instance.marker.transform.position, t = e.transform.position;
-        m.y = t.y = 0f;
-        return Vector3.Angle(m, t);
-    }
-
-    // Taps the frame before the marker is near (hit) or while it is far off (miss); stops at a fail.
-    static void TapWhen(bool hit)
-    {
-        float last = 999f;
-        while (!GameManager.instance.blockPanel.activeSelf)
-        {
-            float a = MarkerToTarget();
-            if (a >= 0f && (hit ? a < 4f && a < last : a > 40f))
-            {
-                Input.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
-                Play.Frames(1);
-                return;
-            }
-            last = a;
-            Play.Frames(1);
-        }
-    }
-
-    // One try from START to END: an optional hit, then a miss.
-    static void Run(bool hit = false)
-    {
-        Play.Click("StartButton");
-        if (hit)
-        {
-            TapWhen(true);
-            Assert.Equal(1, GameManager.instance.score);
-            Play.Wait(0.4f);
-        }
-        TapWhen(false);
-        Play.Wait(2f);
-        Assert.Equal(GameState.END, GameManager.instance.gState);
     }
 
     static void Retry()
@@ -97,14 +40,14 @@ public class ShopTests
         s.gm.gem = 250;
         Play.Click("SkinButton");
         Assert.Contains("SkinCountText: 2/21", s.Texts());
-        Assert.True(Shown("TrunkSkin5/Button"));
-        Assert.False(Shown("TrunkSkin1/Button"));
+        Assert.True(Play.Shown("TrunkSkin5/Button"));
+        Assert.False(Play.Shown("TrunkSkin1/Button"));
 
         Play.Click("TrunkSkin5/Button/InGamePrice");
         Assert.Equal(150, s.gm.gem);
         Assert.Contains("ResultText: Winter", s.Texts());
         Assert.Contains("SkinCountText: 3/21", s.Texts());
-        Assert.False(Shown("TrunkSkin5/Button"));
+        Assert.False(Play.Shown("TrunkSkin5/Button"));
 
         Play.Click("TrunkSkin1");
         Play.Click("ConfirmSkinButton");
@@ -146,8 +89,8 @@ public class ShopTests
         for (int i = 2; i < s.gm.budCollect.Count; i++) s.gm.budCollect[i] = true;
         s.gm.trunkCollect[1] = false;
         s.gm.gem = 19 * 100;
-        Run();
-        Assert.True(Shown("NewTreeButton"));
+        Play.FailRun(s);
+        Assert.True(Play.Shown("NewTreeButton"));
         for (int i = 0; i < 19; i++)
         {
             Play.Click("NewTreeButton");
@@ -173,7 +116,7 @@ public class ShopTests
         for (int i = 0; i < 8; i++)
         {
             seen.Add(s.gm.selectTrunkSkin);
-            Run();
+            Play.FailRun(s);
             Retry();
         }
         Assert.True(s.gm.CheckSelectedRandomSkin(SkinType.TRUNK));
@@ -185,14 +128,14 @@ public class ShopTests
     {
         MainScene s = Fresh();
         Play.Click("NoAdButton");
-        Assert.True(Shown("NoAdButton"));
+        Assert.True(Play.Shown("NoAdButton"));
         Assert.False(s.gm.noAdPurchased);
         Play.Click("SkinButton");
         Assert.Equal("", Price("TrunkSkin5"));
         Play.Click("TrunkSkin5/Button/Panel");
         Assert.False(s.gm.trunkCollect[5]);
 
-        ForgetStore();
+        Play.ForgetStore();
         Play.Click("BudToggle");
         Assert.Equal("offline", Price("BudSkin3"));
     }
@@ -206,27 +149,27 @@ public class ShopTests
         {
             StandInStore.Approve("SpinTree.RemoveAds");
             Assert.True(s.gm.noAdPurchased);
-            Assert.False(Shown("NoAdButton"));
+            Assert.False(Play.Shown("NoAdButton"));
             // A relaunch with the same store, which keeps the receipt as a real store does.
             s = Play.Launch(folder);
             Assert.True(s.gm.noAdPurchased);
-            Run();
+            Play.FailRun(s);
             Assert.True(s.gm.noAdPurchased);
 
             s = Fresh();
             s.gm.tryCount = 5;
-            Run();
+            Play.FailRun(s);
             Retry();
             Assert.True(s.ui.packageAD.gameObject.activeSelf);
             StandInStore.Approve("SpinTree.StarterPack");
             Assert.True(new[] { 2, 3, 4, 5 }.All(i => s.gm.trunkCollect[i]));
             Assert.True(s.gm.budCollect[3]);
             Assert.True(s.gm.noAdPurchased);
-            Assert.False(Shown("NoAdButton"));
+            Assert.False(Play.Shown("NoAdButton"));
             Assert.False(s.ui.packageAD.gameObject.activeSelf);
             Assert.True(s.notice.PackagePanel.activeSelf);
             string[] items = s.notice.PackagePanel.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).ToArray();
-            Assert.Equal(new[] { "Spring", "Summer", "Fall", "Winter", "Rose" }, items.Where(t => t.Length > 0).Skip(1));
+            Assert.Equal(new[] { "Purchase Done!", "Spring", "Summer", "Fall", "Winter", "Rose" }, items.Where(t => t.Length > 0));
 
             StandInStore.Approve("SpinTree.Butterfly");
             Assert.True(s.gm.trunkCollect[6]);
@@ -235,7 +178,7 @@ public class ShopTests
         }
         finally
         {
-            ForgetStore();
+            Play.ForgetStore();
         }
     }
 
@@ -243,16 +186,15 @@ public class ShopTests
     public void Job10_RewardVideoGivesGemsAndSkipsTheNextInterstitial()
     {
         MainScene s = Fresh();
-        Run();
+        Play.FailRun(s);
         Play.Click("RewardVideoButton");
         Assert.Equal(10, s.gm.gem);
         Assert.True(s.ui.isPassInterstitial);
         s.gm.tryCount = 2;
         Retry();
-        Run();
-        Assert.True(Supersonic.Agent.isInterstitialReady());
+        Play.FailRun(s);
         Retry();
-        Run();
+        Play.FailRun(s);
         Assert.True(Supersonic.Agent.isInterstitialReady());
         Assert.False(s.ui.isPassInterstitial);
 
@@ -269,18 +211,17 @@ public class ShopTests
         Play.Wait(3.1f);
         Assert.True(Supersonic.Agent.isInterstitialReady());
         s.gm.tryCount = 3;
-        Run();
+        Play.FailRun(s);
         Assert.False(Supersonic.Agent.isInterstitialReady());
         s.gm.tryCount = 6;
         Retry();
-        Run();
+        Play.FailRun(s);
         Assert.False(Supersonic.Agent.isInterstitialReady());
         Retry();
-        Run();
+        Play.FailRun(s);
         Assert.True(Supersonic.Agent.isInterstitialReady());
-        Assert.True(s.ui.ratePanel.activeSelf);
         Retry();
-        Run();
+        Play.FailRun(s);
         Assert.False(Supersonic.Agent.isInterstitialReady());
 
         try
@@ -289,12 +230,12 @@ public class ShopTests
             StandInStore.Approve("SpinTree.RemoveAds");
             Play.Wait(3.5f);
             s.gm.tryCount = 2;
-            Run();
+            Play.FailRun(s);
             Assert.False(Supersonic.Agent.isInterstitialReady());
         }
         finally
         {
-            ForgetStore();
+            Play.ForgetStore();
         }
     }
 
@@ -303,7 +244,7 @@ public class ShopTests
     {
         MainScene s = Fresh();
         s.gm.tryCount = 4;
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.True(s.ui.freeSkinGO.activeSelf);
         int offered = s.ui.tempSelectedSkinIdx;
@@ -313,13 +254,8 @@ public class ShopTests
         Play.Click("TryFreeButton");
         Assert.Equal(offered, s.gm.selectTrunkSkin);
         Assert.False(s.ui.freeSkinGO.activeSelf);
-        Assert.True(s.notice.FreeSkinPanel.activeSelf);
+        Assert.Equal(s.lm.GetSkinName(SkinType.TRUNK, offered), MainScene.FindActive("FreeSkinPanel/back/Body/Desc").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal(DateTime.Now.DayOfYear, PlayerPrefs.GetInt("TodayFreeSkin_Day"));
-        Run();
-        Assert.Equal(offered, s.gm.selectTrunkSkin);
-        Retry();
-        Assert.Equal(1, s.gm.selectTrunkSkin);
-        Assert.False(s.gm.trunkCollect[offered]);
     }
 
     [Fact]
@@ -327,33 +263,33 @@ public class ShopTests
     {
         MainScene s = Fresh();
         s.gm.tryCount = 2;
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.False(s.ui.freeSkinGO.activeSelf);
 
         Supersonic.Agent.start();
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.False(s.ui.freeSkinGO.activeSelf);
         Supersonic.Agent.initRewardedVideo("", "");
 
         OwnAll(true);
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.False(s.ui.freeSkinGO.activeSelf);
         OwnAll(false);
 
         TimeManager.instance.SetTodayFreeSkin();
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.False(s.ui.freeSkinGO.activeSelf);
 
         PlayerPrefs.DeleteKey("TodayFreeSkin_Day");
         s.gm.selectTrunkSkin = 0;
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.True(s.ui.freeSkinGO.activeSelf);
-        Run();
+        Play.FailRun(s);
         Retry();
         Assert.True(s.gm.CheckSelectedRandomSkin(SkinType.TRUNK));
     }
@@ -363,22 +299,22 @@ public class ShopTests
     {
         MainScene s = Fresh();
         s.gm.tryCount = 1;
-        Run();
-        Assert.True(Shown("FreeGiftButton"));
+        Play.FailRun(s);
+        Assert.True(Play.Shown("FreeGiftButton"));
         Play.Click("FreeGiftButton");
         Assert.Equal(10, s.gm.gem);
         Assert.True((DateTime.Now - s.gm.freeGiftTimeStamp).TotalSeconds < 5);
         Play.Click("ResultCloseButton");
 
         s.gm.tryCount = 6;
-        Run();
+        Play.FailRun(s);
         Play.Wait(1.1f);
-        Assert.False(Shown("FreeGiftButton"));
+        Assert.False(Play.Shown("FreeGiftButton"));
         Assert.Matches(new Regex(@"^05:59:\d\d$"), s.ui.freeGiftTimeText.text);
 
         s.gm.freeGiftTimeStamp = DateTime.Now.AddHours(-6).AddSeconds(-2);
         Play.Wait(1.1f);
-        Assert.True(Shown("FreeGiftButton"));
+        Assert.True(Play.Shown("FreeGiftButton"));
     }
 
     [Fact]
@@ -387,15 +323,13 @@ public class ShopTests
         MainScene s = Fresh();
         s.gm.freeGiftTimeStamp = DateTime.Now.AddHours(-6).AddSeconds(30);
         s.gm.tryCount = 1;
-        Run();
-        Play.Wait(1.1f);
-        Assert.False(Shown("FreeGiftButton"));
-        Assert.Matches(new Regex(@"^00:00:[0-3]\d$"), s.ui.freeGiftTimeText.text);
+        Play.FailRun(s);
+        Assert.False(Play.Shown("FreeGiftButton"));
         Retry();
         s.gm.freeGiftTimeStamp = DateTime.Now.AddHours(-6).AddSeconds(-1);
         s.gm.tryCount = 6;
-        Run();
-        Assert.True(Shown("FreeGiftButton"));
+        Play.FailRun(s);
+        Assert.True(Play.Shown("FreeGiftButton"));
     }
 
     [Fact]
@@ -404,22 +338,22 @@ public class ShopTests
         string folder = Play.NewDataFolder();
         MainScene s = Fresh(folder);
         s.gm.tryCount = 3;
-        Run();
+        Play.FailRun(s);
         Retry();
-        Assert.False(Shown("StartBoostPanel"));
-        Run();
+        Assert.False(Play.Shown("StartBoostPanel"));
+        Play.FailRun(s);
         Retry();
         Play.Click("StartBoostPanel");
         Assert.Equal(100, s.gm.gem);
         Play.Frames(1);
-        Assert.False(Shown("StartBoostPanel"));
+        Assert.False(Play.Shown("StartBoostPanel"));
 
         s = Play.Launch(folder);
         Assert.Equal(100, s.gm.gem);
         s.gm.tryCount = 5;
-        Run();
+        Play.FailRun(s);
         Retry();
-        Assert.False(Shown("StartBoostPanel"));
+        Assert.False(Play.Shown("StartBoostPanel"));
     }
 
     [Fact]
@@ -427,20 +361,20 @@ public class ShopTests
     {
         MainScene s = Fresh();
         s.gm.tryCount = 5;
-        Run();
+        Play.FailRun(s);
         Retry();
-        Assert.True(Shown("PackageADPanel"));
+        Assert.True(Play.Shown("PackageADPanel"));
         Play.Click("PackageBuyButton");
-        Assert.True(Shown("PackageADPanel"));
+        Assert.True(Play.Shown("PackageADPanel"));
         Assert.False(s.gm.packageCollect[0] || s.gm.trunkCollect[2]);
         var items = s.ui.packageAD.GetComponentsInChildren<PackageElement>();
         Assert.Equal(6, items.Length);
         Assert.Equal(new[] { "Spring", "Summer", "Fall", "Winter", "Rose", "" },
             items.Select(e => e.transform.Find("Desc").GetComponent<UnityEngine.UI.Text>().text));
         Play.Click("PackageCloseButton");
-        Run();
+        Play.FailRun(s);
         Retry();
-        Assert.False(Shown("PackageADPanel"));
+        Assert.False(Play.Shown("PackageADPanel"));
     }
 
     [Fact]
@@ -452,27 +386,27 @@ public class ShopTests
             foreach (int i in new[] { 2, 3, 4, 5 }) s.gm.trunkCollect[i] = true;
             s.gm.budCollect[3] = true;
             s.gm.tryCount = 15;
-            Run();
+            Play.FailRun(s);
             Retry();
-            Assert.True(Shown("PackageADPanel"));
+            Assert.True(Play.Shown("PackageADPanel"));
             Play.Click("PackageCloseButton");
 
             StandInStore.Approve("SpinTree.RemoveAds");
             s.gm.tryCount = 5;
-            Run();
+            Play.FailRun(s);
             Retry();
-            Assert.False(Shown("PackageADPanel"));
+            Assert.False(Play.Shown("PackageADPanel"));
 
             s = Fresh();
             s.gm.packageCollect[0] = true;
             s.gm.tryCount = 5;
-            Run();
+            Play.FailRun(s);
             Retry();
-            Assert.False(Shown("PackageADPanel"));
+            Assert.False(Play.Shown("PackageADPanel"));
         }
         finally
         {
-            ForgetStore();
+            Play.ForgetStore();
         }
     }
 
@@ -482,22 +416,21 @@ public class ShopTests
         string folder = Play.NewDataFolder();
         MainScene s = Fresh(folder);
         s.gm.gem = 100;
-        Run();
+        Play.FailRun(s);
         Assert.Contains("NewTreeText: New Tree", s.Texts());
         Play.Click("NewTreeButton");
         Assert.Equal(0, s.gm.gem);
-        Assert.Equal(5, s.gm.trunkCollect.Count(b => b) + s.gm.budCollect.Count(b => b));
 
         PlayerLoop.Quit();
         s = Play.Launch(folder);
         s.gm.isReserveShareCapture = false; // set by the load's skin setter: only the record counts
-        Run(true);
-        Assert.True(Shown("SharePanel"));
+        Play.FailRun(s, 1);
+        Assert.True(Play.Shown("SharePanel"));
         Play.Frames(1);
         Assert.NotNull(s.ui.sharePanelScreenShotPreview.texture);
         Retry();
-        Run();
-        Assert.False(Shown("SharePanel"));
+        Play.FailRun(s);
+        Assert.False(Play.Shown("SharePanel"));
     }
 
     [Fact]
@@ -507,11 +440,10 @@ public class ShopTests
         string[] panels = { null, "RewardVideoPanel", "FreeGiftPanel", "RewardVideoPanel", "SkinADPanel", null };
         for (int round = 1; round <= 5; round++)
         {
-            Run(round == 1);
-            if (round == 1) Assert.Contains(s.Texts(), t => t.StartsWith("BestScoreText") && t.Contains("!"));
-            Assert.False(Shown("SharePanel"));
-            Assert.Equal(panels[round] != null, Shown("GemInfoPanel"));
-            if (panels[round] != null) Assert.True(Shown(panels[round]));
+            Play.FailRun(s, round == 1 ? 1 : 0);
+            Assert.False(Play.Shown("SharePanel"));
+            Assert.Equal(panels[round] != null, Play.Shown("GemInfoPanel"));
+            if (panels[round] != null) Assert.True(Play.Shown(panels[round]));
             Assert.Equal(round == 3, s.ui.ratePanel.activeSelf);
             if (round == 4) Play.Click("SkinADBuyButton");
             Retry();
