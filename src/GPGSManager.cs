@@ -121,7 +121,7 @@ public class GPGSManager : MonoBehaviour {
 				
 				Social.ShowAchievementsUI();
 			}else {
-				
+				Notice.instance.ShowError(1);
 			}
 		});
 	}
@@ -132,7 +132,7 @@ public class GPGSManager : MonoBehaviour {
 
 				Social.ShowLeaderboardUI();
 			}else {
-
+				Notice.instance.ShowError(1);
 			}
 		});
 	}

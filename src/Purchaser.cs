@@ -570,6 +570,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
     public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
     {
         // A product purchase attempt did not succeed.
+        Notice.instance.ShowError(failureReason == PurchaseFailureReason.UserCancelled ? 2 : 0);
     }
 
     private void BuyPackage(int idx) {

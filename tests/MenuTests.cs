@@ -377,11 +377,12 @@ public class MenuTests
         Assert.False(s.notice.HintPanel.activeSelf);
         Assert.Contains("Text: Need More Gems", s.Texts());
 
-        // Nothing in the game raises the error notice; it shows its code's message.
-        s.notice.ShowError(1);
+        // A declined purchase shows the error notice in place of the gem notice.
+        Play.Click("SkinCloseButton");
+        Play.Click("NoAdButton");
         Assert.True(s.notice.ErrorPanel.activeSelf);
         Assert.False(s.notice.GemPanel.activeSelf);
-        Assert.Contains("Text: GPGS Error", s.Texts());
+        Assert.Contains("Text: Error !", s.Texts());
     }
 
     // ---- job 22: sign-in ----

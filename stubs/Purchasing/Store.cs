@@ -13,7 +13,8 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable
+        PurchasingUnavailable,
+        UserCancelled
     }
 
     public enum PurchaseProcessingResult
