@@ -139,10 +139,10 @@ public class MainScene
         trunkRoot = Obj(null, "TrunkRoot").transform;
         Obj(trunkRoot, "TrunkBack");
         chaser = Obj(trunkRoot, "Chaser", typeof(Animator)).AddComponent<Chaser>();
-        chaser.transform.localPosition = new Vector3(0f, -5f, 0f);
+        chaser.transform.localPosition = new Vector3(0f, -3f, 0f);
         chaser.spinSpeed = 30f;
         chaser.moveTime = 0.5f;
-        chaser.orgChasingTime = 1.5f;
+        chaser.orgChasingTime = 1.2f;
 
         GameObject bgGo = Obj(null, "BranchGrow");
         branchGrow = bgGo.AddComponent<BranchGrow>();
@@ -632,7 +632,7 @@ public class MainScene
         gm.trunks = new[] { TrunkTemplate() };
         gm.trnkApprEffects = new[] { Effect("TrunkAppearEffect") };
         gm.chaser = chaser;
-        gm.chaserDist = 5;
+        gm.chaserDist = 3;
 
         // Pigeons fly off the end screen, one per gem of the try.
         GameObject pigeon = Obj(P, "Pigeons");
