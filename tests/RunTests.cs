@@ -102,6 +102,7 @@ public class RunTests
             Play.TapAt(s, 0f);
         }
         Assert.Equal(GameState.RUNTIME, s.gm.gState);
+        Assert.False(s.gm.blockPanel.activeSelf);
         Assert.InRange(s.chaser.transform.position.y, 0f, s.gm.level - 1f);
 
         for (int run = 1; ; run++)
