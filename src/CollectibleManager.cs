@@ -127,9 +127,9 @@ public class CollectibleManager : MonoBehaviour
 
             // collectibleRarity is indexed by the enum's integer value.
             UIManager.instance.ShowCollectibleGet(randomIdx, cCllct.cllcName, gm.skinm.collectibleImage[randomIdx], gm.skinm.collectibleRarity[(int)cCllct.cRarity]);
-        }
 
-        AudioManager.instance.PlayCollectible();
+            AudioManager.instance.PlayCollectible();
+        }
     }
 
     Transform GetSpawnPos(Collectible c)

@@ -59,7 +59,7 @@ public class EnergyManager : MonoBehaviour {
 
 		do 
 			degree = Random.Range(0, 2 * Mathf.PI);
-		while (Mathf.DeltaAngle(degree * Mathf.Rad2Deg, lastAngle * Mathf.Rad2Deg) < marginAngle);
+		while (Mathf.Abs(Mathf.DeltaAngle(degree * Mathf.Rad2Deg, lastAngle * Mathf.Rad2Deg)) < marginAngle);
 		lastAngle = degree;
 
 		vtr2.x = Mathf.Sin(degree);

@@ -1485,10 +1485,21 @@ public class GameManager : MonoBehaviour
             // The binder must be set before Deserialize; Save needs none because it only writes.
             bf.Binder = new SaveDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
-            // A corrupt or foreign file throws here and the stream is not closed, since there is
-            // no try/finally.
-            SaveData data = (SaveData)bf.Deserialize(file);
-            file.Close();
+            SaveData data;
+            // A corrupt or foreign file is read as no save; the stream is closed either way.
+            try
+            {
+                data = (SaveData)bf.Deserialize(file);
+            }
+            catch (SerializationException)
+            {
+                ValidateLoadedData(true);
+                return;
+            }
+            finally
+            {
+                file.Close();
+            }
 
             LoadData(data);
 

@@ -124,10 +124,12 @@ public class GradientBase : MonoBehaviour {
 	}
 
 	IEnumerator SmoothChange(Color fromColorTop, Color fromColorBtm, Color toColorTop, Color toColorBtm){
+		// The blend lasts the time its caller set: changeTime, or gameOver_changeTime at start and game over.
+		float blendTime = remainingTime;
 		while (remainingTime > 0) {
 			remainingTime -= Time.deltaTime;
 			// On the last frame frac can exceed 1. Color.Lerp clamps it.
-			float frac = (changeTime - remainingTime) / changeTime;
+			float frac = (blendTime - remainingTime) / blendTime;
 
 			Color sc32 = Color.Lerp (fromColorTop, toColorTop, frac);
 			Color ec32 = Color.Lerp (fromColorBtm, toColorBtm, frac);

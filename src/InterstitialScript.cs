@@ -2,8 +2,7 @@ using UnityEngine;
 
 public class InterstitialScript : MonoBehaviour {
 	/// <summary>
-	/// Subscribes on every enable with no matching unsubscribe, so each re-enable adds another set
-	/// of handlers.
+	/// Listens to the static interstitial events only while this component is enabled.
 	/// </summary>
 	void OnEnable() {
 
@@ -17,6 +16,18 @@ public class InterstitialScript : MonoBehaviour {
 		SupersonicEvents.onInterstitialClickEvent += InterstitialAdClickedEvent;
 		SupersonicEvents.onInterstitialOpenEvent += InterstitialAdOpenedEvent;
 		SupersonicEvents.onInterstitialCloseEvent += InterstitialAdClosedEvent;
+	}
+
+	void OnDisable() {
+		SupersonicEvents.onInterstitialInitSuccessEvent -= InterstitialInitSuccessEvent;
+		SupersonicEvents.onInterstitialInitFailedEvent -= InterstitialInitFailEvent;
+		SupersonicEvents.onInterstitialReadyEvent -= InterstitialReadyEvent;
+		SupersonicEvents.onInterstitialLoadFailedEvent -= InterstitialLoadFailedEvent;
+		SupersonicEvents.onInterstitialShowSuccessEvent -= InterstitialShowSuccessEvent;
+		SupersonicEvents.onInterstitialShowFailedEvent -= InterstitialShowFailEvent;
+		SupersonicEvents.onInterstitialClickEvent -= InterstitialAdClickedEvent;
+		SupersonicEvents.onInterstitialOpenEvent -= InterstitialAdOpenedEvent;
+		SupersonicEvents.onInterstitialCloseEvent -= InterstitialAdClosedEvent;
 	}
 
 

@@ -15,7 +15,7 @@ public class LocalPushManager : MonoBehaviour
     {
         // A second copy, for example from reloading a scene that holds this object, destroys
         // itself so the first instance and its download remain.
-        if (null != instance)
+        if (null != instance && this != instance)
         {
             Destroy(gameObject);
             return;
@@ -92,12 +92,12 @@ public class LocalPushManager : MonoBehaviour
     /// <summary>
     /// Cancels first so only one reminder is ever pending; each call replaces the earlier one.
     /// shareMsg stays null until GetShareMessage finishes, so a call made before the download
-    /// completes passes a null message.
+    /// completes passes the default text.
     /// </summary>
     public void DoLocalPush()
     {
         CancelLocalPush();
         // 86400 seconds is 24 hours, so the reminder fires one day after this call.
-        ReserveLocalPush ("SpinTree", shareMsg, 86400, true);
+        ReserveLocalPush ("SpinTree", shareMsg ?? defaultMsg, 86400, true);
     }
 }

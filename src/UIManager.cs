@@ -60,6 +60,7 @@ public class UIManager : MonoBehaviour {
 	public GameObject sharePanel;
 	public RawImage sharePanelScreenShotPreview;
 	IEnumerator previewRoutine;
+	Texture2D previewTexture;
 	public GameObject rewardVideoPanel;
 	public Text rewardVideoText;
 	public GameObject rewardVideoButton;
@@ -273,12 +274,11 @@ public class UIManager : MonoBehaviour {
 
 		yield return new WaitForEndOfFrame();
 		
-		bool isCaptured = ns.ButtonShare();
+		ns.ButtonShare();
 
 		yield return new WaitForEndOfFrame();
-		// The UI is only restored when sharing reports success; on failure the buttons and panels
-		// stay hidden and buttonShare stays disabled.
-		if(isCaptured){
+		// The UI is restored whether or not sharing reports success.
+		{
 			buttonShare.enabled = true;
 			btPauseGO.SetActive(true);
 			gemPanel.SetActive(true);
@@ -324,10 +324,10 @@ public class UIManager : MonoBehaviour {
 
         yield return new WaitForEndOfFrame();
 		
-		bool isCaptured = ns.NewShareButton(st);
+		ns.NewShareButton(st);
 
 		yield return new WaitForEndOfFrame();
-		if(isCaptured){
+		{
 			buttonShare.enabled = true;
 			btPauseGO.SetActive(true);
 			gemPanel.SetActive(true);
@@ -873,7 +873,7 @@ public class UIManager : MonoBehaviour {
 
 	/// <summary>
 	/// Must wait until the frame is rendered, because ReadPixels reads the current framebuffer. A
-	/// new texture is created on every call.
+	/// new texture is created on every call, and the one of the call before is destroyed.
 	/// </summary>
 	IEnumerator CapturePreview(){
 		yield return new WaitForEndOfFrame();
@@ -884,6 +884,9 @@ public class UIManager : MonoBehaviour {
 		// Read screen contents into the texture
 		tex.ReadPixels( new Rect(0, 0, width, height), 0, 0 );
 		tex.Apply();
+		if (previewTexture != null)
+			Destroy(previewTexture);
+		previewTexture = tex;
 		sharePanelScreenShotPreview.texture = tex;
 		flash.SetActive(true);
 		AudioManager.instance.PlayScreenCapture();

@@ -157,10 +157,11 @@ public class FlowTests
         PlayGamesPlatform.ReportedProgress.Clear();
         s.audio.OnSoundToggle(true);
         Play.Click("StartButton");
-        // Each check plays the collectible sound once, whatever it brings.
+        // Each check plays the collectible sound once: the drawn value always brings one.
         Func<int, int, int> checks = (from, points) =>
         {
             s.gm.level = from;
+            SeedFor(0.5f, 1f);
             int before = s.audio.cllcAudioSource.played.Count;
             s.gm.Score(points);
             return s.audio.cllcAudioSource.played.Count - before;

@@ -1,5 +1,5 @@
 // Rules the runs rest on: the ending trunk silhouette, the palettes per skin, the language lookups,
-// the summer recolour, the staggered trunk growth.
+// the recolours and their fade times, the staggered trunk growth.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -97,7 +97,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void SummerRecolourMovesBySummerPowerWhenFarAndFullyWhenClose()
+    public void SummerRecolourMovesBySummerPowerWhenFarAndFullyWhenCloseAndFadesTakeTheirOwnTime()
     {
         MainScene s = Play.Launch();
         Play.Wait(1.2f);
@@ -119,6 +119,13 @@ public class RuleTests
         Play.Wait(1.2f);
         Near(close, mesh.colors[1]);
         Near(Color.black, mesh.colors[0]);
+
+        // The game-over fade lasts gameOver_changeTime, not changeTime: half-way after half of it.
+        gb.gameOver_changeTime = 2f * gb.changeTime;
+        from = mesh.colors[1];
+        gb.GameOverColor(far, Color.black);
+        Play.Wait(gb.changeTime);
+        Assert.True(GradientBase.GetDiff(Color.Lerp(from, far, 0.5f), mesh.colors[1]) < 0.001f);
     }
 
     [Fact]

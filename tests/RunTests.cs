@@ -48,7 +48,8 @@ public class RunTests
         MainScene s = StartRun(folder);
         Play.TapAt(s, 0f);
         Play.TapAt(s, 0f);
-        Play.TapAt(s, 60f);
+        // Off both: 40 degrees past the hit target, once it is gone, and short of the next (60 or more on).
+        Play.TapAt(s, Play.Ahead(s) - 40f);
         Assert.True(s.gm.blockPanel.activeSelf);
         Play.Wait(1.4f);
         Assert.Equal(GameState.RUNTIME, s.gm.gState);
