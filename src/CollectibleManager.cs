@@ -74,6 +74,8 @@ public class CollectibleManager : MonoBehaviour
 
     public void CheckCollecting(int lv)
     {
+        // The draw takes the milestone's level: Score checks it before the level goes up.
+        this.lv = lv;
         // 0 ~ 0.5 : 없음, 0.5 ~ 0.8 : normal, 0.8 ~ 0.95 : rare, 0.95 ~ 1.0 : legend
         float score = Random.value;
         CollectibleRarity cRare = CollectibleRarity.NONE;
@@ -205,7 +207,7 @@ public class CollectibleManager : MonoBehaviour
                     // minLv..maxLv inclusive.
                     if (c.budSkinTerms != 0 && gm.selectBudSkin != c.budSkinTerms) { jam = true; }
                     if (c.trunkSkinTerms != 0 && gm.selectTrunkSkin != c.trunkSkinTerms) { jam = true; }
-                    if (collectibles_NORMAL[randomIdx].minLv > gm.level || collectibles_NORMAL[randomIdx].maxLv < gm.level) { jam = true; }
+                    if (collectibles_NORMAL[randomIdx].minLv > lv || collectibles_NORMAL[randomIdx].maxLv < lv) { jam = true; }
 
 
                 } while (jam);
@@ -222,7 +224,7 @@ public class CollectibleManager : MonoBehaviour
 
                     if (c.budSkinTerms != 0 && gm.selectBudSkin != c.budSkinTerms) { jam = true; }
                     if (c.trunkSkinTerms != 0 && gm.selectTrunkSkin != c.trunkSkinTerms) { jam = true; }
-                    if (collectibles_RARE[randomIdx].minLv > gm.level || collectibles_RARE[randomIdx].maxLv < gm.level) { jam = true; }
+                    if (collectibles_RARE[randomIdx].minLv > lv || collectibles_RARE[randomIdx].maxLv < lv) { jam = true; }
 
 
                 } while (jam);
@@ -239,7 +241,7 @@ public class CollectibleManager : MonoBehaviour
 
                     if (c.budSkinTerms != 0 && gm.selectBudSkin != c.budSkinTerms) { jam = true; }
                     if (c.trunkSkinTerms != 0 && gm.selectTrunkSkin != c.trunkSkinTerms) { jam = true; }
-                    if (collectibles_LEGEND[randomIdx].minLv > gm.level || collectibles_LEGEND[randomIdx].maxLv < gm.level) { jam = true; }
+                    if (collectibles_LEGEND[randomIdx].minLv > lv || collectibles_LEGEND[randomIdx].maxLv < lv) { jam = true; }
 
 
                 } while (jam);

@@ -45,10 +45,10 @@ public class EnergyManager : MonoBehaviour {
 		int level = GameManager.instance.level;
 		if (level < 1) 
 		{
-			// Before level 1 the gap is measured from the Bud's current facing: its Y euler angle
+			// Before level 1 the gap is measured from the Bud's current world facing: its Y euler angle
 			// is converted to radians (0.017453292 is the degree-to-radian factor), the unit
 			// lastAngle is kept in.
-			lastAngle = 0.017453292f * Bud.instance.transform.localRotation.eulerAngles.y;
+			lastAngle = 0.017453292f * Bud.instance.transform.rotation.eulerAngles.y;
 			marginAngle = 90;
 		}
 			

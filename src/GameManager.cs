@@ -180,7 +180,7 @@ public class GameManager : MonoBehaviour
             _selectTrunkSkin = value;
             if (bgPm != null)
             {
-                bgPm.SetBgParticle(_selectTrunkSkin);
+                bgPm.SetBgParticle(selectTrunkSkin);
             }
             if (branchGrow != null)
             {
@@ -188,7 +188,7 @@ public class GameManager : MonoBehaviour
             }
             // trunkSizer has no null check, unlike bgPm and branchGrow, so it must be assigned
             // before any assignment to this property, including the one made during Load.
-            trunkSizer.SetTrunkScaleParts(_selectTrunkSkin);
+            trunkSizer.SetTrunkScaleParts(selectTrunkSkin);
             isReserveShareCapture = true;
         }
     }
@@ -895,7 +895,7 @@ public class GameManager : MonoBehaviour
     {
         Color col = gameMainColor;
 
-        switch (_selectTrunkSkin)
+        switch (selectTrunkSkin)
         {
             case 13:
                 col = clrm.ChristMasTrunkColor;

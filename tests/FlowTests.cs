@@ -72,6 +72,13 @@ public class FlowTests
         Assert.False(s.ui.cllcNewTxt.enabled);
         Assert.Equal("\"Tree has a visitor!\" \n (revisit +♦)", s.ui.lvNoticeText.text);
         Assert.Equal(gems + 1, s.gm.gem);
+
+        // One that opens at level 25 can come at the 25 milestone: the 6th of the 6 rare ones, 401, on trunk skin 5.
+        s.gm.selectTrunkSkin = 5;
+        s.gm.level = 24;
+        SeedFor(0.8f, 0.95f, 6, 5);
+        s.gm.Score(1);
+        Assert.Equal("Cllc401(Clone)", Spawned(s).name);
     }
 
     [Fact]

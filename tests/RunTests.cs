@@ -40,6 +40,17 @@ public class RunTests
     }
 
     [Fact]
+    public void TheFirstTargetComesAQuarterTurnFromTheMarkerAfterAWaitAtTheStart()
+    {
+        UnityEngine.Random.InitState(7);
+        MainScene s = Play.Launch();
+        // The camera target, with the bud on it, turns while the start screen waits.
+        Play.Wait(30f);
+        Play.Click("StartButton");
+        Assert.InRange(Math.Abs(Play.Ahead(s)), 85f, 180f);
+    }
+
+    [Fact]
     public void TapOffTheTargetEndsTheRunWithBestGemsLeaderboardAndSave()
     {
         PlayGamesPlatform.ReportedScores.Clear();

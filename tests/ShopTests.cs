@@ -105,22 +105,29 @@ public class ShopTests
     public void Skin0IsARandomOwnedSkinRerolledEachNewTree()
     {
         MainScene s = Fresh();
-        s.gm.trunkCollect[5] = true;
+        s.gm.trunkCollect[13] = true;
         Play.Click("SkinButton");
         Play.Click("TrunkSkin0");
         Play.Click("ConfirmSkinButton");
         Play.Click("SkinCloseButton");
         Assert.True(s.gm.CheckSelectedRandomSkin(SkinType.TRUNK));
+        // The confirmed roll brings its own background particles.
+        Assert.True(Play.Shown("BgParticle" + s.gm.selectTrunkSkin));
         var seen = new System.Collections.Generic.HashSet<int>();
         UnityEngine.Random.InitState(5);
         for (int i = 0; i < 8; i++)
         {
-            seen.Add(s.gm.selectTrunkSkin);
-            Play.FailRun(s);
+            int rolled = s.gm.selectTrunkSkin;
+            seen.Add(rolled);
+            Play.FailRun(s, 1);
+            // The trunk that the hit grew takes the rolled skin's colour: 13 has its own.
+            Transform top = s.gm.spawnTrunks.Where(t => t.activeSelf).OrderBy(t => t.transform.position.y).Last().transform;
+            Color colour = top.Find("TrunkModel/TrunkMesh").GetComponent<MeshRenderer>().material.GetColor("_Color");
+            Assert.Equal(rolled == 13, colour == s.gm.clrm.ChristMasTrunkColor);
             Retry();
         }
         Assert.True(s.gm.CheckSelectedRandomSkin(SkinType.TRUNK));
-        Assert.Equal(new[] { 1, 5 }, seen.OrderBy(x => x));
+        Assert.Equal(new[] { 1, 13 }, seen.OrderBy(x => x));
     }
 
     [Fact]

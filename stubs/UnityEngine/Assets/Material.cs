@@ -28,6 +28,11 @@ namespace UnityEngine
             colors[name] = value;
         }
 
+        public Color GetColor(string name)
+        {
+            return colors.TryGetValue(name, out Color value) ? value : default(Color);
+        }
+
         public void SetVector(string name, Vector4 value)
         {
             vectors[name] = value;
