@@ -97,17 +97,16 @@ public class BranchGrow : MonoBehaviour
 
     public void StartGrow(bool isGameOver = false)
     {
-        bool isSpecialTrunk;
+        bool isCleanHit;
         bool isHit = false;
-        int branchLevelF;
-        Vector3 bdhpv3 = gm.marker.transform.position;
+        int point;
+        Vector3 markerPos = gm.marker.transform.position;
 
-        gm.ShowShootEffect(bdhpv3.y + 0.01f);
+        gm.ShowShootEffect(markerPos.y + 0.01f);
 
         if (!isGameOver)
         {
-            hitPos = Vector3.zero;
-            hitPos = em.CheckHit(cleanMatchMargin, out isSpecialTrunk, out branchLevelF);
+            hitPos = em.CheckHit(cleanMatchMargin, out isCleanHit, out point);
 
 
             // A zero vector from CheckHit counts as a miss.
@@ -121,7 +120,7 @@ public class BranchGrow : MonoBehaviour
                 // On a miss the branch aims outward along the marker's direction, from 1 to
                 // branchBoundDist units away.
                 hitPos
-                    = bdhpv3.normalized
+                    = markerPos.normalized
                     * UnityEngine.Random.Range(1f, branchBoundDist);
             }
 
@@ -130,7 +129,7 @@ public class BranchGrow : MonoBehaviour
                 Bud.instance.ChangeTurnTorque();
 
                 // After a hit, Score returns the trunk that later branches grow from.
-                baseTrunk = gm.Score(branchLevelF, isSpecialTrunk);
+                baseTrunk = gm.Score(point, isCleanHit);
 
                 AudioManager.instance.PlayHit(false);
             }
@@ -193,7 +192,7 @@ public class BranchGrow : MonoBehaviour
             {
                 // A missed branch grows toward the marker position instead of the outward point
                 // picked above.
-                hitPos = bdhpv3;
+                hitPos = markerPos;
             }
 
             branchScript.StartGrow(isHit, hitPos, baseTrunkScript.GetScaleBase());

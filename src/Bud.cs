@@ -81,9 +81,7 @@ public class Bud : MonoBehaviour
         // Spins only in states before FAIL, and only while the block panel is hidden.
         if (gm.gState < GameState.FAIL)
         {
-            bool isGamePlay = false;
-
-            isGamePlay = !gm.blockPanel.activeSelf;
+            bool isGamePlay = !gm.blockPanel.activeSelf;
 
             //Leaf
             leafIdleFlapLeft -= Time.deltaTime;

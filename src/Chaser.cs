@@ -105,7 +105,7 @@ public class Chaser : MonoBehaviour
     void DelayEndChase()
     {
         // Puts the chaser back chaserDist units under its parent, ready for the next run.
-        transform.localPosition = new Vector3(0, -1 * (float)gm.chaserDist, 0);
+        transform.localPosition = new Vector3(0, -gm.chaserDist, 0);
     }
 
     public IEnumerator SmoothMovement(Vector3 end)

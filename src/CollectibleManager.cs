@@ -188,7 +188,7 @@ public class CollectibleManager : MonoBehaviour
     int GetRandomCllcPrefabIdxByRarity(CollectibleRarity cllcRare)
     {
         int count, randomIdx, resultIdx;
-        bool jam;
+        bool rejected;
 
         switch (cllcRare)
         {
@@ -201,16 +201,16 @@ public class CollectibleManager : MonoBehaviour
                     randomIdx = Random.Range(0, count);
                     var c = collectibles_NORMAL[randomIdx];
 
-                    jam = false;
+                    rejected = false;
 
                     // A term of 0 means any skin is allowed. The level must lie within
                     // minLv..maxLv inclusive.
-                    if (c.budSkinTerms != 0 && gm.selectBudSkin != c.budSkinTerms) { jam = true; }
-                    if (c.trunkSkinTerms != 0 && gm.selectTrunkSkin != c.trunkSkinTerms) { jam = true; }
-                    if (collectibles_NORMAL[randomIdx].minLv > lv || collectibles_NORMAL[randomIdx].maxLv < lv) { jam = true; }
+                    if (c.budSkinTerms != CollectibleTerms.None && gm.selectBudSkin != c.budSkinTerms) { rejected = true; }
+                    if (c.trunkSkinTerms != CollectibleTerms.None && gm.selectTrunkSkin != c.trunkSkinTerms) { rejected = true; }
+                    if (collectibles_NORMAL[randomIdx].minLv > lv || collectibles_NORMAL[randomIdx].maxLv < lv) { rejected = true; }
 
 
-                } while (jam);
+                } while (rejected);
                 resultIdx = collectibles_NORMAL[randomIdx].id;
                 break;
             case CollectibleRarity.RARE:
@@ -220,14 +220,14 @@ public class CollectibleManager : MonoBehaviour
                     randomIdx = Random.Range(0, count);
                     var c = collectibles_RARE[randomIdx];
 
-                    jam = false;
+                    rejected = false;
 
-                    if (c.budSkinTerms != 0 && gm.selectBudSkin != c.budSkinTerms) { jam = true; }
-                    if (c.trunkSkinTerms != 0 && gm.selectTrunkSkin != c.trunkSkinTerms) { jam = true; }
-                    if (collectibles_RARE[randomIdx].minLv > lv || collectibles_RARE[randomIdx].maxLv < lv) { jam = true; }
+                    if (c.budSkinTerms != CollectibleTerms.None && gm.selectBudSkin != c.budSkinTerms) { rejected = true; }
+                    if (c.trunkSkinTerms != CollectibleTerms.None && gm.selectTrunkSkin != c.trunkSkinTerms) { rejected = true; }
+                    if (collectibles_RARE[randomIdx].minLv > lv || collectibles_RARE[randomIdx].maxLv < lv) { rejected = true; }
 
 
-                } while (jam);
+                } while (rejected);
                 resultIdx = collectibles_RARE[randomIdx].id;
                 break;
             case CollectibleRarity.LEGEND:
@@ -237,14 +237,14 @@ public class CollectibleManager : MonoBehaviour
                     randomIdx = Random.Range(0, count);
                     var c = collectibles_LEGEND[randomIdx];
                    
-                    jam = false;
+                    rejected = false;
 
-                    if (c.budSkinTerms != 0 && gm.selectBudSkin != c.budSkinTerms) { jam = true; }
-                    if (c.trunkSkinTerms != 0 && gm.selectTrunkSkin != c.trunkSkinTerms) { jam = true; }
-                    if (collectibles_LEGEND[randomIdx].minLv > lv || collectibles_LEGEND[randomIdx].maxLv < lv) { jam = true; }
+                    if (c.budSkinTerms != CollectibleTerms.None && gm.selectBudSkin != c.budSkinTerms) { rejected = true; }
+                    if (c.trunkSkinTerms != CollectibleTerms.None && gm.selectTrunkSkin != c.trunkSkinTerms) { rejected = true; }
+                    if (collectibles_LEGEND[randomIdx].minLv > lv || collectibles_LEGEND[randomIdx].maxLv < lv) { rejected = true; }
 
 
-                } while (jam);
+                } while (rejected);
                 resultIdx = collectibles_LEGEND[randomIdx].id;
                 break;
             default:

@@ -4,7 +4,7 @@ public class Energy : MonoBehaviour {
 
 	public int energy;
 	private int eMaxLv;
-	private float fRand;
+	private float size;
 	private int lv;
 	private Vector3 scale = Vector3.one;
 
@@ -14,16 +14,16 @@ public class Energy : MonoBehaviour {
 		if (lv < eMaxLv) {
 			// Size shrinks linearly to zero at eMaxLv. With max 10, start size 2 and level 4 this
 			// gives 1.2, plus 0.5 and the minimum.
-			fRand = (eMaxLv - lv) * (GameManager.instance.em.enrgyStartSize / (float)eMaxLv);
+			size = (eMaxLv - lv) * (GameManager.instance.em.enrgyStartSize / eMaxLv);
 		} else {
-			fRand = 0f;
+			size = 0f;
 		}
-		fRand += .5f;
-		fRand += GameManager.instance.em.enrgyMinSize;
+		size += .5f;
+		size += GameManager.instance.em.enrgyMinSize;
 
 
-		scale.x = fRand;
-		scale.y = fRand;
+		scale.x = size;
+		scale.y = size;
 		transform.localScale = scale;
 	}
 	void OnDisable(){

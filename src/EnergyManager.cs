@@ -46,9 +46,8 @@ public class EnergyManager : MonoBehaviour {
 		if (level < 1) 
 		{
 			// Before level 1 the gap is measured from the Bud's current world facing: its Y euler angle
-			// is converted to radians (0.017453292 is the degree-to-radian factor), the unit
-			// lastAngle is kept in.
-			lastAngle = 0.017453292f * Bud.instance.transform.rotation.eulerAngles.y;
+			// is converted to radians, the unit lastAngle is kept in.
+			lastAngle = Mathf.Deg2Rad * Bud.instance.transform.rotation.eulerAngles.y;
 			marginAngle = 90;
 		}
 			
@@ -75,12 +74,12 @@ public class EnergyManager : MonoBehaviour {
 		GameObject energy = energys[choiceIdx];
 
 
-		GameObject a = energyPools[choiceIdx].GetPooledObject(energy);
-		a.transform.position = vtr2;
+		GameObject target = energyPools[choiceIdx].GetPooledObject(energy);
+		target.transform.position = vtr2;
 		// Clockwise turns face the target the opposite way, rotated 180 degrees.
-		if (Bud.instance.isCWTurn) a.transform.rotation = Quaternion.Euler(0f,degree * Mathf.Rad2Deg + 180, 0f);
-		else a.transform.rotation = Quaternion.Euler(0f,degree * Mathf.Rad2Deg, 0f);
-		enegyList.Add(a.GetComponent<Animator>());
+		if (Bud.instance.isCWTurn) target.transform.rotation = Quaternion.Euler(0f,degree * Mathf.Rad2Deg + 180, 0f);
+		else target.transform.rotation = Quaternion.Euler(0f,degree * Mathf.Rad2Deg, 0f);
+		enegyList.Add(target.GetComponent<Animator>());
 	}
 
 	public Vector3 CheckHit(float cleanMatchMargin, out bool isCleanMatch, out int point)

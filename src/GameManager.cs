@@ -875,8 +875,7 @@ public class GameManager : MonoBehaviour
 
     public void ColorMesh(Transform tr, MeshFilter mf, bool setBG = false)
     {
-        int depth = level;
-        ColorMesh(depth, mf);
+        ColorMesh(level, mf);
 
         if (setBG)
         {

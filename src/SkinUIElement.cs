@@ -14,7 +14,7 @@ public class SkinUIElement : MonoBehaviour {
 	void Start () {
 		// Start runs after OnEnable, so idx and both Text fields are already set here.
 		purchaser = GameManager.instance.purchase;
-		skinm = UIManager.instance.transform.GetComponent<SkinManager> () as SkinManager;
+		skinm = UIManager.instance.transform.GetComponent<SkinManager> ();
 		if (inGamePrice != null) {
 			inGamePrice.text = GameManager.instance.skinm.skinPrice.ToString ();
 		}
@@ -64,7 +64,7 @@ public class SkinUIElement : MonoBehaviour {
 	public void OnSkinToggle(bool tSkinBool){
 		// Toggle can arrive before Start has cached the manager.
 		if (skinm == null) {
-			skinm = UIManager.instance.transform.GetComponent<SkinManager> () as SkinManager;
+			skinm = UIManager.instance.transform.GetComponent<SkinManager> ();
 		}
 		switch (type) {
 		case SkinType.TRUNK:

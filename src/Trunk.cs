@@ -103,7 +103,7 @@ public class Trunk : MonoBehaviour
         Vector3 vtr = Vector3.one;
 
         int poolingSize = GameManager.instance.trunkPoolingSize;
-        float halfValue = (float)poolingSize / 2.0f;
+        float halfValue = poolingSize / 2.0f;
         int lvOrNum = GameManager.instance.level;
         if(lvOrNum > poolingSize) {
             lvOrNum = poolingSize;

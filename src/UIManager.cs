@@ -676,7 +676,7 @@ public class UIManager : MonoBehaviour {
 		// isPassInterstitial skips it once.
 		int tryCountBy5 = gm.tryCount % 5;
 		GemInfoControl (tryCountBy5, isBeatBest);
-        bool flag = false;
+        bool showRatePanel = false;
         switch (tryCountBy5) {
             case 1:
                 break;
@@ -685,7 +685,7 @@ public class UIManager : MonoBehaviour {
 
             case 3:
                 AdManager.instance.CheckInterstitial();
-				flag = true;
+				showRatePanel = true;
                 break;
 
             case 4:
@@ -695,7 +695,7 @@ public class UIManager : MonoBehaviour {
                     isPassInterstitial = false;
                 break;
         }   
-        ratePanel.SetActive(flag);
+        ratePanel.SetActive(showRatePanel);
 	}
 
 	void InitGemInfoPanel(){
@@ -703,11 +703,10 @@ public class UIManager : MonoBehaviour {
 		rewardGemCountText.text = string.Format("+{0}", gm.skinm.rewardQty);
 		GemInfoTextRefresh();
 		RectTransform rt = sharePanelScreenShotPreview.GetComponent<RectTransform>();
-		float aspectRatio = (float)Screen.width/(float)Screen.height;
+		float aspectRatio = (float)Screen.width/Screen.height;
 		// Keeps the preview's height and sets its width to match the screen ratio: height 400 on a
 		// 1080x1920 screen gives width 225.
 		rt.sizeDelta = new Vector2(rt.rect.height * aspectRatio, rt.rect.height);
-		sharePanelScreenShotPreview.GetComponent<RectTransform>().sizeDelta = rt.sizeDelta;
 	}
 
 	public void GemInfoTextRefresh(){
