@@ -332,7 +332,7 @@ public class BranchGrow : MonoBehaviour
         int currentSkinNum = gm.selectTrunkSkin-1;
         // Pre-builds ten leaves for each trunk in the pool; the previous skin's leaves are
         // destroyed first.
-        for (int nextInt = 0; nextInt < gm.trunkPoolingSize * 10; nextInt++)
+        for (int i = 0; i < gm.trunkPoolingSize * 10; i++)
         {
             GameObject goParticle = Instantiate(leavePrefabs[currentSkinNum], transform.position, transform.rotation) as GameObject;
             goParticle.transform.SetParent(leavePoolTr);

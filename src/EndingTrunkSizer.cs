@@ -90,7 +90,7 @@ public class EndingTrunkSizer : MonoBehaviour {
 
         // This is the fraction of the way up the trunk. A spawnedTrunkLength of 0 yields Infinity
         // or NaN; then no part matches and the last part is used.
-        float thisDist = (float)thisTrunkIdx / (float)spawnedTrunkLength;
+        float thisDist = (float)thisTrunkIdx / spawnedTrunkLength;
 
         int idx = 0;
         if(!TrunkScale.TryGetValue(selectTrunkSkin, out idx)) {

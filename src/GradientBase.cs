@@ -209,7 +209,6 @@ public class GradientBase : MonoBehaviour {
 			Color sc32_1 = Color.Lerp (orgSC32, GameManager.instance.gameMainColor, frac);
 			Color sc32_2 = Color.Lerp (orgSC32, GameManager.instance.gameMainColor, frac);
 			Color ec32_1 = Color.Lerp (orgEC32, grndColor, frac);
-			Color ec32_2 = Color.Lerp (orgEC32, grndColor, frac);
 
 			colors = new Color[vertices.Length];
 			for(int i = 0; i < vertices.Length; i++){

@@ -9,9 +9,9 @@ class TrunkScalePart
     public float startScale;
     public float endScale;
 
-    public TrunkScalePart(float depth, float sScale, float eScale)
+    public TrunkScalePart(float partDistance, float sScale, float eScale)
     {
-        thisPartDistance = depth;
+        thisPartDistance = partDistance;
         startScale = sScale;
         endScale = eScale;
     }
